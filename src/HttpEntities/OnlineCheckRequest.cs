@@ -1,0 +1,30 @@
+using System;
+using Newtonsoft.Json;
+using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Http;
+
+namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.HttpEntities
+{
+    /// <summary>
+    /// Модель запроса в GIS МТ
+    /// </summary>
+    [Serializable]
+    public class OnlineCheckRequest : GisMtRequest
+    {
+        /// <summary>
+        /// The token goes into the request headers through GisMtRequest.
+        /// </summary>
+        public OnlineCheckRequest(string gisMtToken) : base(gisMtToken) { }
+
+        /// <summary>
+        /// Идентификация искомого экземпляра товара (upper-case)
+        /// </summary>
+        [JsonProperty("codes")]
+        public string[] Codes { get; set; }
+        
+        /// <summary>
+        /// Serial-номер фиксатора фискальных данных
+        /// </summary>
+        [JsonProperty("fiscalDriveNumber")]
+        public string FiscalDriveNumber { get; set; }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OfflineCheck.HttpEntities;
+
+namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OfflineCheck.Models
+{
+    /// <summary>
+    /// Service status snapshot. LastSync stays null when unreported, and RequiresDownload reads as
+    /// false when the service omits it.
+    /// </summary>
+    public class OfflineCheckStatusResultModel : OfflineCheckResultBaseModel
+    {
+        public long? LastSync { get; set; }
+
+        public string Version { get; set; }
+
+        public string Inst { get; set; }
+
+        public string Name { get; set; }
+
+        public string Status { get; set; }
+
+        public string OperationMode { get; set; }
+
+        public bool RequiresDownload { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OnlineCheck.HttpEntities
+{
+    public static class JsonFormats
+    {
+        public const string DefaultDateFormat = "yyyy-MM-dd’T’HH:mm:ss.SSSz";
+    }
+}

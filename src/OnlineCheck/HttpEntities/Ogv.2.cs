@@ -1,0 +1,16 @@
+namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OnlineCheck.HttpEntities
+{
+    /// <summary>
+    /// Values are explicit, so serialized numbers stay stable.
+    /// </summary>
+    public enum Ogv
+    {
+        RAR = 0,
+        FTS = 1,
+        FNS = 2,
+        RSHN = 3,
+        RPN = 4,
+        MVD = 5,
+        RZN = 6
+    }
+}
