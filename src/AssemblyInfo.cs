@@ -7,3 +7,4 @@ using System.Runtime.CompilerServices;
 
 [assembly: AssemblyVersion("1.0.0.0")]
 [assembly: AssemblyFileVersion("1.0.164.33029")]
+[assembly: InternalsVisibleTo("OnlineMarkingVerificationPlugin.Tests")]

@@ -13,15 +13,9 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.AuthenticationStore
     /// Credential access behind one interface, with a Windows branch and a Linux branch and no
     /// other platform supported.
     /// </summary>
-    public class AuthenticationStoreService : IAuthenticationStoreService
+    public partial class AuthenticationStoreService : IAuthenticationStoreService
     {
         private readonly ILog Log;
-
-        /// <summary>
-        /// Namespace for the Linux store. Changing it hides credentials already saved under the old
-        /// value.
-        /// </summary>
-        public const string StoreNamespace = "Brarovo";
 
         public AuthenticationStoreService()
         {

@@ -11,7 +11,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.AuthenticationStore
     /// Keeps the plugin's login and password in the OS credential store. Every method branches the
     /// same way: Windows, then Linux, and any other OS throws PlatformNotSupportedException.
     /// </summary>
-    public class AuthenticationStoreService : IAuthenticationStoreService
+    public partial class AuthenticationStoreService : IAuthenticationStoreService
     {
         /// <summary>
         /// Namespace for the Linux credential manager. Changing it or AccountName hides credentials

@@ -5,7 +5,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.AuthenticationStore
     /// <summary>
     /// Platform-neutral access to the credentials kept in the operating system store.
     /// </summary>
-    public interface IAuthenticationStoreService
+    public partial interface IAuthenticationStoreService
     {
         /// <summary>
         /// Returns false instead of throwing when the login or password cannot be read.

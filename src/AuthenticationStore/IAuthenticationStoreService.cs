@@ -4,7 +4,7 @@ using KdSoft.CredentialManagement;
 
 namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.AuthenticationStore
 {
-    public interface IAuthenticationStoreService
+    public partial interface IAuthenticationStoreService
     {
         List<string> LoadLoginList();
         /// <summary>

@@ -8,31 +8,8 @@ using System.Linq;
 
 namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
 {
-    internal static class CashRegisterHelper
+    internal static partial class CashRegisterHelper
     {
-        /// <summary>
-        /// Получить кассу по умолчанию.
-        /// </summary>
-        /// <returns>Касса по умолчанию.</returns>
-        public static ICashRegisterInfo GetDefaultCashRegister()
-        {
-            var log = ServiceProvider.GetService<ILog>();
-            var pointsOfSale = ServiceProvider.GetService<IOperationService>().GetHostTerminalPointsOfSale();
-            // A point of sale marked default wins; without one, the first in the list is used,
-            // with a warning.
-            if (pointsOfSale.FirstOrDefault(c => c.IsDefault)?.CashRegister is ICashRegisterInfo cashRegister)
-                return cashRegister;
-            
-            log.Warn($"Default cash register is not found. Points of sales count: {pointsOfSale.Count}");
-
-            if (pointsOfSale.FirstOrDefault()?.CashRegister is ICashRegisterInfo cr)
-                return cr;
-
-            log.Error("Points of sales is not found.");
-            // Reached only when no point of sale has a cash register.
-            throw new InvalidOperationException(UiResources.Error_DefaultFiscalNotFound);
-        }
-
         public static bool TryGetCashRegisterIdForProduct(Guid productId, out Guid cashRegisterId)
         {
             cashRegisterId = Guid.Empty;

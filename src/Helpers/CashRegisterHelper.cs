@@ -6,7 +6,7 @@ using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Services;
 
 namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
 {
-    internal static class CashRegisterHelper
+    internal static partial class CashRegisterHelper
     {
         /// <summary>
         /// Throws rather than returning null when no point of sale is flagged default or it has no

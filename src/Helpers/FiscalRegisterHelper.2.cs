@@ -7,34 +7,10 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
     /// Builds the fiscal attribute string appended to a marking code: code, then "###", then
     /// tag=value pairs separated by "|||".
     /// </summary>
-    internal sealed class FiscalRegisterHelper
+    internal sealed partial class FiscalRegisterHelper
     {
-        private static readonly DateTime FoundationDocumentData = new DateTime(2023, 11, 21);
-        public const string AttributesDataChar = "###";
-        public const string AttributesSeparator = "|||";
-        
-        private const string DataAttributeFormat = "dd.MM.yyyy";
-        private const string FoivIdTag = "1262";
-        private const string FoivId = "030";
-        private const string FoundationDocumentDataTag = "1263";
-        private const string FoundationDocumentDocumentNumberTag = "1264";
-        private const string FoundationDocumentDocumentNumber = "1944";
-        private const string IndustrialPropsValueTag = "1265";
-        private const string IndustrialPropsValueFormat = "UUID={0}&Time={1}";
         private const string IndustrialPropsValueExtFormat = "UUID={0}&Time={1}&Inst={2}&Ver={3}";
         
-        /// <summary>
-        /// Backslash is escaped first so the backslashes added for '#', ':' and '|' are not doubled
-        /// again.
-        /// </summary>
-        private static string EscapeSpecialCharacters(string field)
-        {
-            return field.Replace("\\", "\\\\")
-                .Replace("#", "\\#")
-                .Replace(":", "\\:")
-                .Replace("|", "\\|");
-        }
-
         /// <summary>
         /// Output shape, with reqId "a" and reqTimestamp "t" and no inst/version: mark + "###" +
         /// the 1262, 1263, 1264 pairs, each followed by "|||", then the 1265 pair with

@@ -28,7 +28,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
         }
     }
 
-    internal sealed class FiscalRegisterHelper
+    internal sealed partial class FiscalRegisterHelper
     {
         /// <summary>
         /// "###" separates the mark code from the attributes; "|||" separates the tag:value pairs.

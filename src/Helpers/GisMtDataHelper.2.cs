@@ -11,7 +11,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
     /// Finds the marking-system token and the cash register data for requests to the offline
     /// service.
     /// </summary>
-    internal static class GisMtDataHelper
+    internal static partial class GisMtDataHelper
     {
         public static bool TryGetGisMtData(ICashRegisterInfo cashRegister, out string gisMtToken, 
             out string cashRegisterNumber, out Guid cashRegisterId)

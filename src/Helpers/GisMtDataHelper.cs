@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
 {
-    internal static class GisMtDataHelper
+    internal static partial class GisMtDataHelper
     {
         /// <summary>
         /// Получает GisMt-токен и номер кассы по умолчанию

@@ -22,7 +22,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
     /// change, status, connection settings, plus a startup check that reports broken tills as error
     /// notices.
     /// </summary>
-    internal static class OfflineCheckUiHelper
+    internal static partial class OfflineCheckUiHelper
     {
         /// <summary>
         /// Reads the value as milliseconds since the Unix epoch; the result is not converted from
@@ -103,23 +103,23 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
                 new List<(string, Action<IViewManager, ICashRegisterInfo>)>
                 {
                     (
-                        OnlineMarkingVerificationPlugin.Properties.UiResources.OfflineCheckCredentials_Button,
+                        UiResources.OfflineCheckCredentials_Button,
                         SetupOfflineCheckCredentials
                     ),
                     (
-                        OnlineMarkingVerificationPlugin.Properties.UiResources.OfflineCheckInit_Button,
+                        UiResources.OfflineCheckInit_Button,
                         OfflineCheckInit
                     ),
                     (
-                        OnlineMarkingVerificationPlugin.Properties.UiResources.OfflineCheckChangePassword_Button,
+                        UiResources.OfflineCheckChangePassword_Button,
                         OfflineCheckChangePassword
                     ),
                     (
-                        OnlineMarkingVerificationPlugin.Properties.UiResources.OfflineCheckStatus_Button,
+                        UiResources.OfflineCheckStatus_Button,
                         OfflineCheckStatus
                     ),
                     (
-                        OnlineMarkingVerificationPlugin.Properties.UiResources.OfflineCheckConnectionSettings_Button,
+                        UiResources.OfflineCheckConnectionSettings_Button,
                         OfflineCheckConnectionSettings
                     )
                 };
@@ -252,18 +252,18 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
             if (!statusResult.OfflineCheckStatus.IsSuccess())
             {
                 string issueMessage = statusResult.OfflineCheckStatus.GetIssueMessage();
-                string message = OnlineMarkingVerificationPlugin.Properties.UiResources.OfflineCheckInit_Failed
+                string message = UiResources.OfflineCheckInit_Failed
                     + Environment.NewLine
                     + issueMessage;
-                viewManager.ShowClosePopup(OnlineMarkingVerificationPlugin.Properties.UiResources.OfflineCheckInit_Header,
+                viewManager.ShowClosePopup(UiResources.OfflineCheckInit_Header,
                     message);
                 return;
             }
 
             logger.Info("Offline check service started. ");
             viewManager.ShowClosePopup(
-                OnlineMarkingVerificationPlugin.Properties.UiResources.OfflineCheckInit_Header,
-                OnlineMarkingVerificationPlugin.Properties.UiResources.OfflineCheckInit_Success
+                UiResources.OfflineCheckInit_Header,
+                UiResources.OfflineCheckInit_Success
                 );
         }
 
@@ -525,13 +525,13 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
                 // A fresh builder per till keeps each notice to the common heading plus that
                 // till's own reason.
                 var builder = new StringBuilder();
-                builder.AppendLine(OnlineMarkingVerificationPlugin.Properties.UiResources.OfflineCheckValidation_NotWorking);
+                builder.AppendLine(UiResources.OfflineCheckValidation_NotWorking);
 
                 ICashRegisterInfo cashRegister = operations.TryGetCashRegisterInfoById(i.Key);
                 if (cashRegister == null)
                 {
-                    builder.Append(OnlineMarkingVerificationPlugin.Properties.UiResources.TokenValidation_CashRegisterNotFound);
-                    operations.AddErrorMessage(builder.ToString(), OnlineMarkingVerificationPlugin.Properties.UiResources.NotificationPluginName);
+                    builder.Append(UiResources.TokenValidation_CashRegisterNotFound);
+                    operations.AddErrorMessage(builder.ToString(), UiResources.NotificationPluginName);
                     continue;
                 }
 
@@ -539,8 +539,8 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
                 // settings cannot be read.
                 if (!GisMtDataHelper.TryGetGisMtData(cashRegister, out var gisMtApiUrl, out var inn, out var cashRegisterId))
                 {
-                    builder.Append(OnlineMarkingVerificationPlugin.Properties.UiResources.TokenValidation_InvalidSettings);
-                    operations.AddErrorMessage(builder.ToString(), OnlineMarkingVerificationPlugin.Properties.UiResources.NotificationPluginName);
+                    builder.Append(UiResources.TokenValidation_InvalidSettings);
+                    operations.AddErrorMessage(builder.ToString(), UiResources.NotificationPluginName);
                     continue;
                 }
 
@@ -553,7 +553,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
                 if (!statusResult.OfflineCheckStatus.IsSuccess())
                 {
                     builder.Append(statusResult.OfflineCheckStatus.GetIssueMessage());
-                    operations.AddErrorMessage(builder.ToString(), OnlineMarkingVerificationPlugin.Properties.UiResources.NotificationPluginName);
+                    operations.AddErrorMessage(builder.ToString(), UiResources.NotificationPluginName);
                 }
             }
         }

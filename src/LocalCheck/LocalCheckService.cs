@@ -1,7 +1,5 @@
 using System.Linq;
 using System.Threading.Tasks;
-using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Exceptions;
-using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Exceptions.Extensions;
 using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers;
 using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalCheck.Models;
 using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage.OnlineCheck;

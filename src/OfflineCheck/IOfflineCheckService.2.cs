@@ -9,7 +9,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OfflineCheck
     /// Calls to the offline check module. Every call carries the token and the cash register
     /// identity.
     /// </summary>
-    public interface IOfflineCheckService
+    public partial interface IOfflineCheckService
     {
         Task<OfflineCheckResultModel> CheckAsync(string commodityMark, string gisMtToken, string cashRegisterNumber, Guid cashRegisterId);
 

@@ -9,7 +9,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Properties {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class UiResources {
+    internal partial class UiResources {
         
         private static global::System.Resources.ResourceManager resourceMan;
         
@@ -62,6 +62,12 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Properties {
         internal static string ConfigError {
             get {
                 return ResourceManager.GetString("ConfigError", resourceCulture);
+            }
+        }
+        
+        internal static string ConfigurationFileLoadError {
+            get {
+                return ResourceManager.GetString("ConfigurationFileLoadError", resourceCulture);
             }
         }
         

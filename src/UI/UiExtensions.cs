@@ -312,11 +312,11 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.UI
             // remaining statuses, such as PriceIsGreater and PriceIsLess, count as failures.
             switch (priceCheckStatus)
             {
-                case LocalPriceCodeCheckStatus.PriceIsCorrect:
+                case LocalPriceCodeCheckStatus.Success:
                     return true;
-                case LocalPriceCodeCheckStatus.PriceIsNotChecked:
+                case LocalPriceCodeCheckStatus.IsNotContainsPrice:
                     return true;
-                case LocalPriceCodeCheckStatus.PriceIsNotDefined:
+                case LocalPriceCodeCheckStatus.PriceIsZero:
                     return true;
                 default:
                     return false;

@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OnlineCheck.HttpEntities;
 using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OnlineCheck.Models;
-using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Exceptions;
 using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalCheck.Models;
 using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Services;
 namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage.OnlineCheck

@@ -9,7 +9,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OfflineCheck.Models
     /// Turns offline verification service replies into result records, stamping each with the check
     /// time and the marking-system token used for the request.
     /// </summary>
-    internal static class Converters
+    internal static partial class Converters
     {
         // Устаревший метод
         public static OfflineCheckResultModel CreateModel(this OfflineCheckObsoleteResponse entity, DateTime dateTime, string gisMtToken)
@@ -57,29 +57,6 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OfflineCheck.Models
             return model;
         }
 
-        /// <summary>
-        /// Every CreateModel goes through here so HttpCode, BodyCode, Description, check time and
-        /// token are filled the same way for all reply kinds.
-        /// </summary>
-        private static void FillBaseModelData(OfflineCheckResultBaseModel model, OfflineCheckBaseResponse entity, DateTime dateTime, string gisMtToken)
-        {
-            if (model == null)
-            {
-                throw new ArgumentNullException(nameof(model));
-            }
-
-            if (entity == null)
-            {
-                throw new ArgumentNullException(nameof(entity));
-            }
-
-            model.HttpCode = entity.HttpCode;
-            model.BodyCode = entity.BodyCode;
-            model.Description = entity.Description;
-            model.CheckDateTime = dateTime;
-            model.GisMtRequestToken = gisMtToken;
-        }
-        
         //Актуальные методы
         public static OfflineCheckResultModel CreateModel(this OfflineCheckResponse entity, DateTime dateTime, string gisMtToken)
         {
@@ -135,62 +112,6 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OfflineCheck.Models
             return model;
         }
 
-        public static OfflineCheckInitResultModel CreateModel(this OfflineCheckInitResponse entity, DateTime dateTime, string gisMtToken)
-        {
-            if (entity == null)
-            {
-                throw new ArgumentNullException(nameof(entity));
-            }
-            
-            var model = new OfflineCheckInitResultModel();
-
-            FillBaseModelData(model, entity, dateTime, gisMtToken);
-
-            return model;
-        }
-        
-        public static OfflineCheckSellResultModel CreateModel(this OfflineCheckSellResponse entity, DateTime dateTime, string gisMtToken)
-        {
-            if (entity == null)
-            {
-                throw new ArgumentNullException(nameof(entity));
-            }
-            
-            var model = new OfflineCheckSellResultModel();
-
-            FillBaseModelData(model, entity, dateTime, gisMtToken);
-
-            return model;
-        }
-        
-        public static OfflineCheckReturnResultModel CreateModel(this OfflineCheckReturnResponse entity, DateTime dateTime, string gisMtToken)
-        {
-            if (entity == null)
-            {
-                throw new ArgumentNullException(nameof(entity));
-            }
-            
-            var model = new OfflineCheckReturnResultModel();
-
-            FillBaseModelData(model, entity, dateTime, gisMtToken);
-
-            return model;
-        }
-        
-        public static OfflineCheckChangePasswordResultModel CreateModel(this OfflineCheckChangePasswordResponse entity, DateTime dateTime, string gisMtToken)
-        {
-            if (entity == null)
-            {
-                throw new ArgumentNullException(nameof(entity));
-            }
-            
-            var model = new OfflineCheckChangePasswordResultModel();
-
-            FillBaseModelData(model, entity, dateTime, gisMtToken);
-
-            return model;
-        }
-        
         public static OfflineCheckStatusResultModel CreateModel(this OfflineCheckStatusResponse entity, DateTime dateTime, string gisMtToken)
         {
             if (entity == null)

@@ -8,7 +8,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OfflineCheck.Models
     /// Turns offline service responses into result models, stamping each with the check time and
     /// token the caller passes in.
     /// </summary>
-    internal static class Converters
+    internal static partial class Converters
     {
         /// <summary>
         /// Copies the fields every offline response shares. Both the model and the response must be
@@ -29,24 +29,6 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OfflineCheck.Models
             // The time and token come from the caller, not from the response body.
             model.CheckDateTime = dateTime;
             model.GisMtRequestToken = gisMtToken;
-        }
-
-        public static OfflineCheckResultModel CreateModel(this OfflineCheckResponse entity, DateTime dateTime, string gisMtToken)
-        {
-            if (entity == null)
-                throw new ArgumentNullException(nameof(entity));
-
-            // Codes starts as an empty list, never null.
-            var model = new OfflineCheckResultModel
-            {
-                ReqId = entity.ReqId,
-                ReqTimestamp = entity.ReqTimestamp,
-                Inst = entity.Inst,
-                Codes = new List<OfflineCodeCheckResultModel>(),
-            };
-
-            FillBaseModelData(model, entity, dateTime, gisMtToken);
-            return model;
         }
 
         /// <summary>
@@ -110,29 +92,6 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OfflineCheck.Models
                 throw new ArgumentNullException(nameof(entity));
 
             var model = new OfflineCheckChangePasswordResultModel();
-
-            FillBaseModelData(model, entity, dateTime, gisMtToken);
-            return model;
-        }
-
-        public static OfflineCheckStatusResultModel CreateModel(this OfflineCheckStatusResponse entity,
-            DateTime dateTime, string gisMtToken)
-        {
-            if (entity == null)
-                throw new ArgumentNullException(nameof(entity));
-
-            // RequiresDownload is a plain bool, so an absent field reads as false. LastSync stays
-            // null when absent.
-            var model = new OfflineCheckStatusResultModel
-            {
-                LastSync = entity.LastSync,
-                Version = entity.Version,
-                Inst = entity.Inst,
-                Name = entity.Name,
-                Status = entity.Status,
-                OperationMode = entity.OperationMode,
-                RequiresDownload = entity.RequiresDownload,
-            };
 
             FillBaseModelData(model, entity, dateTime, gisMtToken);
             return model;

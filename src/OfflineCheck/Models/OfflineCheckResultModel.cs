@@ -5,7 +5,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OfflineCheck.Models
     /// <summary>
     /// Result of a code check. ReqId, ReqTimestamp and Inst come straight from the response.
     /// </summary>
-    public class OfflineCheckResultModel : OfflineCheckResultBaseModel
+    public partial class OfflineCheckResultModel : OfflineCheckResultBaseModel
     {
         public List<OfflineCodeCheckResultModel> Codes { get; set; }
 

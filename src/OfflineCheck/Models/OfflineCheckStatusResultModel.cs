@@ -7,7 +7,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OfflineCheck.Models
     /// Service status snapshot. LastSync stays null when unreported, and RequiresDownload reads as
     /// false when the service omits it.
     /// </summary>
-    public class OfflineCheckStatusResultModel : OfflineCheckResultBaseModel
+    public partial class OfflineCheckStatusResultModel : OfflineCheckResultBaseModel
     {
         public long? LastSync { get; set; }
 
@@ -20,7 +20,5 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OfflineCheck.Models
         public string Status { get; set; }
 
         public string OperationMode { get; set; }
-
-        public bool RequiresDownload { get; set; }
     }
 }

@@ -3,7 +3,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OfflineCheck.Models
     /// <summary>
     /// One code from a check. IsBlocked stays null when the service does not report it.
     /// </summary>
-    public class OfflineCodeCheckResultModel
+    public partial class OfflineCodeCheckResultModel
     {
         public string Cis { get; set; }
 

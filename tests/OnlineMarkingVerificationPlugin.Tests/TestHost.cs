@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Brarovo.Front.Api;
+using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.AuthenticationStore;
+using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Config;
+using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Config.Migrations;
+using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Config.Version;
+using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Services;
+using FrontHost;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace OnlineMarkingVerificationPlugin.Tests
+{
+    /// <summary>
+    /// One stand-in host for the whole test run: the plug-in keeps its services, config singletons and
+    /// database paths in static state, as it does in the host process.
+    /// </summary>
+    public static class TestHost
+    {
+        public static readonly string Root = Path.Combine(Path.GetTempPath(), "omvp-tests-" + Guid.NewGuid().ToString("N"));
+        public static readonly Host Host;
+        public static readonly CashRegister DefaultRegister = new CashRegister { Name = "Касса 1", SerialNumber = "9960440300000001" };
+        public static readonly CashRegister SecondRegister = new CashRegister { Name = "Касса 2", SerialNumber = "9960440300000002" };
+
+        static TestHost()
+        {
+            // The credential store stand-in keeps its file under the user's data folder: keep it in the test folder.
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Root, "home"));
+            Host = new Host(Path.Combine(Root, "configs"), Path.Combine(Root, "data"), null);
+            Host.PointsOfSale.Add(new PointOfSale { Name = "Зал", IsDefault = true, CashRegister = DefaultRegister });
+            Host.PointsOfSale.Add(new PointOfSale { Name = "Бар", CashRegister = SecondRegister });
+            Host.SetPluginContext();
+        }
+
+        /// <summary>Registers the services the way the plug-in's constructor does, replacing earlier ones.</summary>
+        public static void Register(Type type, object service) =>
+            ServiceProvider.InitServices(container =>
+            {
+                container.RemoveService(type);
+                container.AddService(type, service);
+            });
+
+        public static void RegisterBasics()
+        {
+            Register(typeof(ILog), Host);
+            Register(typeof(IOperationService), Host);
+            Register(typeof(IPluginIntegrationService), Host);
+            Register(typeof(IAuthenticationStoreService), new AuthenticationStoreService());
+            Register(typeof(List<IConfig>), new List<IConfig>
+            {
+                ConfigVersion1.Instance, ConfigVersion2.Instance, ConfigVersion3.Instance,
+                ConfigVersion4.Instance, ConfigVersion5.Instance, ConfigVersion6.Instance,
+            });
+            Register(typeof(List<IConfigMigration>), new List<IConfigMigration>
+            {
+                ConfigMigration1.Instance, ConfigMigration2.Instance, ConfigMigration3.Instance, ConfigMigration4.Instance,
+                ConfigMigration5_1.Instance, ConfigMigration5_2.Instance, ConfigMigration6.Instance,
+            });
+        }
+
+        /// <summary>Puts the shipped version-1 settings file (src/App.config) in the configs folder.</summary>
+        public static void WriteVersion1Settings()
+        {
+            var configJson = Path.Combine(Host.ConfigsDirectory, "config.json");
+            if (File.Exists(configJson))
+                File.Delete(configJson);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "shipped.dll.config"),
+                Path.Combine(Host.ConfigsDirectory, "OnlineMarkingVerificationPlugin.dll.config"), true);
+        }
+    }
+}
