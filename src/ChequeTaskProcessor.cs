@@ -232,15 +232,15 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin
                     var text = string.Format(isRefund ? OfflineCheckResources.Error_Return
                         : OfflineCheckResources.Error_Sell, productName) + Environment.NewLine + message;
 
-                    // Warn becomes a warning; Error and Exception become an error notification;
+                    // Warning becomes a warning; Error and Fatal become an error notification;
                     // any other level throws.
                     switch (issueLevel)
                     {
-                        case UiIssueLevel.Warn:
+                        case UiIssueLevel.Warning:
                             innerOperationService.AddWarningMessage(text, UiResources.NotificationPluginName);
                             break;
                         case UiIssueLevel.Error:
-                        case UiIssueLevel.Exception:
+                        case UiIssueLevel.Fatal:
                             innerOperationService.AddErrorMessage(text, UiResources.NotificationPluginName);
                             break;
                         default:

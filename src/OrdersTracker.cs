@@ -13,6 +13,7 @@ using Brarovo.Front.Api.Data.Organization.Sections;
 using Brarovo.Front.Api.Data.Screens;
 using Brarovo.Front.Api.Exceptions;
 using Brarovo.Front.Api.Extensions;
+using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Extensions;
 using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Config;
 using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.ExternalDataJson;
 using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers;
@@ -586,8 +587,8 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin
 
             switch (localCheckRes.PriceCodeCheckStatus)
             {
-                case LocalPriceCodeCheckStatus.PriceisNotCorrect:
-                case LocalPriceCodeCheckStatus.CantCompareCodePriceWithOrderPrice:
+                case LocalPriceCodeCheckStatus.PriceIsGreater:
+                case LocalPriceCodeCheckStatus.PriceIsLess:
                     {
                         // The decoded price is in hundredths. For example 12550 becomes 125.50 and
                         // is shown as "125.50", with grouping by the current culture.
@@ -676,7 +677,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin
             var codeCheckResult = 
                 onlineCheckResult.Codes.First();
 
-            if (codeCheckResult.CodeCheckStatus != OnlineCodeCheckStatus.NoError)
+            if (codeCheckResult.CodeCheckStatus != OnlineCodeCheckStatus.IsAllowed)
             {
                 var headerMessage = OnlineCheckResources.CheckResult_Blocked;
                 var additionalMessage = codeCheckResult.CodeCheckStatus.GetIsNotAllowedMessage();
@@ -703,8 +704,6 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin
                         var expireDateFormatted = codeCheckResult.ExpireDate.ToString();
 
                         additionalMessage = string.Format(additionalMessage, expireDateFormatted);
-                        break;
-                    case OnlineCodeCheckStatus.KeyIsBlocked:
                         break;
                 }
 
@@ -755,7 +754,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin
             var codeCheckRes =
                 offLineCheckRes.Codes.First();
 
-            if (codeCheckRes.CodeCheckStatus != OfflineCodeCheckStatus.NoError)
+            if (codeCheckRes.CodeCheckStatus != OfflineCodeCheckStatus.IsAllowed)
             {
                 var isNotAllowedMessage =
                     codeCheckRes.CodeCheckStatus.GetIsNotAllowedMessage();

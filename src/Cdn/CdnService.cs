@@ -27,8 +27,8 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Cdn
         private static readonly object RefreshTaskLock = new object();
         private static readonly object CdnListLock = new object();
         /// <summary>
-        /// Orders by latency only, so two hosts with the same latency count as one entry in
-        /// CdnList.
+        /// Orders by latency, then by address, so hosts with the same latency each keep their entry
+        /// in CdnList.
         /// </summary>
         private static readonly UriInfoComparer UriInfoComparer = new UriInfoComparer();
 
@@ -149,21 +149,16 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Cdn
                 Log.Error("Error occurred while disposing CdnService.", e);
             }
 
+            // The tasks are dropped, not disposed: a load or refresh may still be running here, and
+            // a running task can't be disposed.
             lock (InitializationTaskLock)
             {
-                initializationTask?.Dispose();
                 initializationTask = null;
             }
 
             lock (RefreshTaskLock)
             {
-                refreshCdnListTask?.Dispose();
                 refreshCdnListTask = null;
-            }
-
-            foreach (var getCdnListTask in getCdnListTasks)
-            {
-                getCdnListTask.Value?.Dispose();
             }
 
             getCdnListTasks.Clear();
@@ -541,8 +536,8 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Cdn
                 }
 
                 // A forced check always sends a new request, replacing any cached one for this
-                // token.
-                if ((getCdnListTask.IsCanceled || getCdnListTask.IsFaulted) || forceUpdate)
+                // token; a request made just above is not sent twice.
+                else if ((getCdnListTask.IsCanceled || getCdnListTask.IsFaulted) || forceUpdate)
                 {
                     getCdnListTasks.TryRemove(gisMtToken, out var task);
                     task.Dispose();

@@ -4,8 +4,8 @@ using System.Collections.Generic;
 namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Cdn
 {
     /// <summary>
-    /// Ascending by latency: a 40 ms host sorts before a 300 ms one. Equal latencies compare as 0
-    /// whatever the address.
+    /// Ascending by latency: a 40 ms host sorts before a 300 ms one. Equal latencies are ordered by
+    /// address, so only the same address compares as 0.
     /// </summary>
     public class UriInfoComparer : Comparer<CdnUriInfo>
     {
@@ -31,7 +31,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Cdn
                 return 1;
             }
 
-            return 0;
+            return string.CompareOrdinal(uriInfo1.AbsoluteUri, uriInfo2.AbsoluteUri);
         }
     }
 }

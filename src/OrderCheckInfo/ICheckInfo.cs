@@ -23,6 +23,10 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OrderCheckInfo
         // Id кассы, на которой выполнялась проверка
         Guid CashRegisterId { get; }
 
+        string GisMtToken { get; }
+
+        string CashRegisterNumber { get; }
+
         // Цена товара, полученная в результате проверки
         int Price { get; }
 
@@ -36,11 +40,6 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OrderCheckInfo
 
         void RemoveItemFromOrder();
 
-        /// <summary>
-        /// Creates external data that holds no request identifiers.
-        /// </summary>
-        ExternalCodeCheckInfo CreateEmptyExternalData();
-
-        ExternalCodeCheckInfo CreateNewExternalData(string reqId, string reqTimestamp, string inst, string version);
+        OnlineCodeCheckInfoJson CreateNewExternalData(string reqId, string reqTimestamp, string inst, string version);
     }
 }

@@ -29,7 +29,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OrderCheckInfo
 		/// <param name="order">Заказ.</param>
 		/// <param name="os">Операционный сервис.</param>
 		/// <param name="vm">Менеджер окон.</param>
-		public OrderEditContext(IOrder order, IOperationService os, IViewManager vm)
+		public OrderEditContext(IOrder order, IOperationService os, IViewManager vm = null)
 		{
 			operationService = os;
 			viewManager = vm;

@@ -1,6 +1,7 @@
 using System;
 using Brarovo.Front.Api.Data.Orders;
 using Brarovo.Front.Api.Extensions;
+using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Extensions;
 using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers;
 using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Services;
 

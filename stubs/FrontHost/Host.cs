@@ -44,6 +44,7 @@ namespace FrontHost
         public string DataDirectory { get; }
         public IViewManager ViewManager { get; set; }
         public TextWriter LogWriter { get; set; } = TextWriter.Null;
+        public TextWriter Output { get; set; } = TextWriter.Null;
 
         public List<PointOfSale> PointsOfSale { get; } = new List<PointOfSale>();
         public List<Product> Products { get; } = new List<Product>();
@@ -80,6 +81,9 @@ namespace FrontHost
             CurrentScreen = new OtherScreen();
             screenChanged.OnNext(CurrentScreen);
         }
+
+        /// <summary>Whether anything still listens to the host's notifications.</summary>
+        public bool HasSubscribers => orderChanged.HasObservers || screenChanged.HasObservers || navigatingToPayment.HasObservers;
 
         public void NotifyOrderChanged(Order order) => orderChanged.OnNext(new EntityChangedEventArgs<IOrder>(default(EntityEventType), order));
 
@@ -152,13 +156,13 @@ namespace FrontHost
         public void AddErrorMessage(string message, string title)
         {
             Errors.Add(message);
-            LogWriter.WriteLine($"[error] {title}: {message}");
+            Output.WriteLine($"[error message] {title}: {message}");
         }
 
         public void AddWarningMessage(string message, string title)
         {
             Warnings.Add(message);
-            LogWriter.WriteLine($"[warning] {title}: {message}");
+            Output.WriteLine($"[warning message] {title}: {message}");
         }
 
         public ICredentials AuthenticateByPin(string pin) =>

@@ -3,9 +3,13 @@ using System.Collections.Generic;
 using System.IO;
 using Brarovo.Front.Api;
 using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.AuthenticationStore;
+using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Cdn;
 using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Config;
 using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Config.Migrations;
 using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Config.Version;
+using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Http;
+using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage.OnlineCheck;
+using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OnlineCheck;
 using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Services;
 using FrontHost;
 using Xunit;
@@ -69,6 +73,41 @@ namespace OnlineMarkingVerificationPlugin.Tests
                 File.Delete(configJson);
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "shipped.dll.config"),
                 Path.Combine(Host.ConfigsDirectory, "OnlineMarkingVerificationPlugin.dll.config"), true);
+        }
+
+        /// <summary>The token of src/App.config, one the stand-in GIS MT accepts.</summary>
+        public const string Token = "demo-token";
+
+        /// <summary>
+        /// Migrates the shipped settings, points the CDN and the codes check at a stand-in GIS MT port,
+        /// puts these tokens in (default: <see cref="Token"/> for the default register), starts with an
+        /// empty data folder and registers the online services in the plug-in's order. The CDN service
+        /// is returned unstarted.
+        /// </summary>
+        public static CdnService RegisterOnlineServices(int gisMtPort, Dictionary<Guid, string> tokens = null, int unavailabilityPeriod = 900000, int refreshPeriod = 3600000)
+        {
+            RegisterBasics();
+            WriteVersion1Settings();
+            var config = new ConfigService();
+            config.CdnServiceConfig.Port = config.OnlineCheckServiceConfig.Port = gisMtPort;
+            config.CdnServiceConfig.UnavailabilityPeriod = unavailabilityPeriod;
+            config.CdnServiceConfig.RefreshPeriod = refreshPeriod;
+            config.CdnServiceConfig.InfoListRetryPeriod = 200;
+            config.GisMtTokens.Clear();
+            foreach (var token in tokens ?? new Dictionary<Guid, string> { { DefaultRegister.Id, Token } })
+                config.GisMtTokens[token.Key] = token.Value;
+            foreach (var file in Directory.GetFiles(Host.DataDirectory))
+                File.Delete(file);
+            Host.Errors.Clear();
+            Host.Warnings.Clear();
+
+            Register(typeof(IConfigService), config);
+            Register(typeof(IHttpClientService), new HttpClientService());
+            var cdnService = new CdnService();
+            Register(typeof(ICdnService), cdnService);
+            Register(typeof(ICodesChecksStorageService), new CodesChecksStorageService());
+            Register(typeof(IOnlineCheckService), new OnlineCheckService());
+            return cdnService;
         }
     }
 }

@@ -1,7 +1,7 @@
 using System;
-using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.HttpEntities;
+using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OnlineCheck.HttpEntities;
 
-namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Models
+namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OnlineCheck.Models
 {
     internal static class Converters
     {

@@ -1,17 +1,16 @@
 using System;
 using Newtonsoft.Json;
-using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Http;
 
-namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.HttpEntities
+namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OnlineCheck.HttpEntities
 {
     /// <summary>
     /// Модель запроса в GIS МТ
     /// </summary>
     [Serializable]
-    public class OnlineCheckRequest : GisMtRequest
+    public class OnlineCheckRequest : OnlineCheckBaseRequest
     {
         /// <summary>
-        /// The token goes into the request headers through GisMtRequest.
+        /// The token goes into the request headers through OnlineCheckBaseRequest.
         /// </summary>
         public OnlineCheckRequest(string gisMtToken) : base(gisMtToken) { }
 

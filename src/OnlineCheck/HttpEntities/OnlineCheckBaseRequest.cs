@@ -2,20 +2,20 @@ using System;
 using System.Collections.Generic;
 using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Http;
 
-namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.HttpEntities
+namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OnlineCheck.HttpEntities
 {
     /// <summary>
     /// Base for all service requests. It authenticates with the token in the X-API-KEY header.
     /// </summary>
     [Serializable]
-    public class GisMtRequest : RequestContentBase
+    public class OnlineCheckBaseRequest : BaseRequest
     {
-        public GisMtRequest(string gisMtToken)
+        public OnlineCheckBaseRequest(string gisMtToken)
         {
             // Replaces the empty header dictionary made by the base constructor.
             Headers = new Dictionary<string, string>
             {
-                {"X-API-KEY", gisMtToken}
+                {HttpConsts.ApiKeyHeaderKey, gisMtToken}
             };
         }
     }

@@ -3,12 +3,12 @@ using Newtonsoft.Json;
 
 namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.ExternalDataJson
 {
-    internal class ExternalCodeCheckInfo
+    internal class OnlineCodeCheckInfoJson
     {
         /// <summary>
         /// A parameterless constructor is kept for JSON deserialization.
         /// </summary>
-        public ExternalCodeCheckInfo()
+        public OnlineCodeCheckInfoJson()
         {
         }
 
@@ -16,7 +16,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.ExternalDataJson
         /// Carries the request id, timestamp, inst and version from an online check, which later
         /// feed the 1265 receipt attribute.
         /// </summary>
-        public ExternalCodeCheckInfo(
+        public OnlineCodeCheckInfoJson(
             Guid orderItemId, 
             Guid productId, 
             string commodityMark,
@@ -38,7 +38,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.ExternalDataJson
         /// Leaves ReqId, ReqTimestamp, Inst and Version null, so only the short UUID/Time form can
         /// be built from this instance.
         /// </summary>
-        public ExternalCodeCheckInfo(
+        public OnlineCodeCheckInfoJson(
             Guid orderItemId, 
             Guid productId, 
             string commodityMark)

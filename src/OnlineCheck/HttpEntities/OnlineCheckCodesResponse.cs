@@ -1,15 +1,14 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Http;
 
-namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.HttpEntities
+namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OnlineCheck.HttpEntities
 {
     /// <summary>
     /// Модель ответа сервиса ИС МТ для онлайн проверки кодов
     /// </summary>
     [Serializable]
-    public class OnlineCheckResponse : ResponseContentBase
+    public class OnlineCheckResponse : OnlineCheckBaseResponse
     {
         /// <summary>
         /// Коды ответа от ИС МТ

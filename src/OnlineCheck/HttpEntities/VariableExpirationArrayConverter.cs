@@ -4,7 +4,7 @@ using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.HttpEntities
+namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OnlineCheck.HttpEntities
 {
     /// <summary>
     /// Конвертер из JSON объекта с динамическими ключами в наш объект Dictionary

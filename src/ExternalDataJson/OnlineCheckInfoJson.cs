@@ -5,8 +5,8 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.ExternalDataJson
     /// <summary>
     /// Items defaults to an empty list, so a fresh instance never has a null Items.
     /// </summary>
-    internal class ExternalCheckInfo
+    internal class OnlineCheckInfoJson
     {
-        public List<ExternalCodeCheckInfo> Items { get; set; } = new List<ExternalCodeCheckInfo>();
+        public List<OnlineCodeCheckInfoJson> Items { get; set; } = new List<OnlineCodeCheckInfoJson>();
     }
 }

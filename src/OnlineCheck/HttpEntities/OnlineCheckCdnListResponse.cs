@@ -1,15 +1,14 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Http;
 
-namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.HttpEntities
+namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OnlineCheck.HttpEntities
 {
     /// <summary>
     /// List of hosts returned by the service. Each entry holds only a host string.
     /// </summary>
     [Serializable]
-    public class CdnListResponseContent:ResponseContentBase
+    public class OnlineCheckCdnListResponse : OnlineCheckBaseResponse
     {
         [JsonProperty("hosts")]
         public List<CdnHost> Hosts { get; set; }
