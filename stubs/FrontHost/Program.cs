@@ -168,7 +168,7 @@ namespace FrontHost
         }
 
         /// <summary>Calls every registered cheque processor around the cheque, as the fiscal register would.</summary>
-        public void PrintCheque(Order order, bool isRefund)
+        public ChequeTask PrintCheque(Order order, bool isRefund)
         {
             var cashRegister = host.PointsOfSale.First(p => p.IsDefault).CashRegister;
             var task = new ChequeTask
@@ -187,6 +187,7 @@ namespace FrontHost
                 output.WriteLine($"  {host.GetProductById(sale.ProductId).Name} {sale.Ffd12.MarkingCode?.Replace("\u001d", "\\u001d")}");
             foreach (var processor in host.ChequeProcessors.ToList())
                 processor.AfterDoChequeAction(task, new PostResult { Success = true }, cashRegister, host, host.ViewManager);
+            return task;
         }
     }
 }

@@ -36,6 +36,7 @@ namespace OnlineMarkingVerificationPlugin.Tests
             Host = new Host(Path.Combine(Root, "configs"), Path.Combine(Root, "data"), null);
             Host.PointsOfSale.Add(new PointOfSale { Name = "Зал", IsDefault = true, CashRegister = DefaultRegister });
             Host.PointsOfSale.Add(new PointOfSale { Name = "Бар", CashRegister = SecondRegister });
+            Host.Users.Add(new User { Name = "Плагин", Pin = Program.PluginUserPin });
             Host.SetPluginContext();
         }
 
