@@ -108,7 +108,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
             {
                 log.Warn($"GIS MT token is refused. CashRegister: {cashRegister.Id}, Status: {validationResult.Status}");
                 viewManager.ShowClosePopup(UiResources.MultiCashRegisterTokensSetup,
-                    UiResources.ErrorSetupGisMtTokens + validationMessage);
+                    string.Format(UiResources.ErrorSetupGisMtTokens, validationMessage));
                 return;
             }
 

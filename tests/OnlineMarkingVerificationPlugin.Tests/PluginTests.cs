@@ -69,7 +69,7 @@ namespace OnlineMarkingVerificationPlugin.Tests
         {
             var view = Menu("1", "1", "wrong-token");
             Assert.Equal(TestHost.Token, SavedToken());
-            Assert.Equal(UiResources.ErrorSetupGisMtTokens + UiResources.TokenValidation_Invalid, view.Shown.Last());
+            Assert.Equal(string.Format(UiResources.ErrorSetupGisMtTokens, UiResources.TokenValidation_Invalid), view.Shown.Last());
 
             Menu("1", "1", "");
             Assert.Equal(TestHost.Token, SavedToken());
