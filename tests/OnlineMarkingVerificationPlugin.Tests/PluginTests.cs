@@ -27,6 +27,25 @@ namespace OnlineMarkingVerificationPlugin.Tests
         }
     }
 
+    public class BrokenDatabaseAtStartTests : PluginTestBase
+    {
+        public BrokenDatabaseAtStartTests() : base(start: false)
+        {
+        }
+
+        [Fact]
+        public void UnreadableUpgradeRecordIsReportedAndTheStartGoesOn()
+        {
+            File.WriteAllText(Path.Combine(Host.DataDirectory, "UpgradeScripts.sdf"), "not a database");
+
+            Start();
+
+            var error = Host.Errors.Single();
+            Assert.StartsWith(UiResources.ErrorWhileUpgradeDatabase.Split('{')[0], error);
+            Assert.Single(Host.ChequeProcessors);
+        }
+    }
+
     public class ModuleDownAtStartTests : PluginTestBase
     {
         public ModuleDownAtStartTests() : base(withModule: false)

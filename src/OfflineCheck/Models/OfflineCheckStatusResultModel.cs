@@ -4,8 +4,7 @@ using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OfflineCheck.HttpEntitie
 namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OfflineCheck.Models
 {
     /// <summary>
-    /// Service status snapshot. LastSync stays null when unreported, and RequiresDownload reads as
-    /// false when the service omits it.
+    /// Service status snapshot. LastSync and RequiresDownload stay null when unreported.
     /// </summary>
     public partial class OfflineCheckStatusResultModel : OfflineCheckResultBaseModel
     {
