@@ -36,7 +36,7 @@ namespace OnlineMarkingVerificationPlugin.Tests
             Assert.Equal(18081, config.CdnServiceConfig.Port);
             Assert.Equal(30, config.PluginSettingsConfig.ExpiredDaysLimit);
             Assert.False(config.PluginSettingsConfig.EnabledPluginForDeliveryOrders);
-            Assert.Equal((string)saved["GisMtTokens"][registerId.ToString()], "demo-token");
+            Assert.Equal("demo-token", (string)saved["GisMtTokens"][registerId.ToString()]);
         }
 
         [Fact]

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
 using System.Threading;
 using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Cdn;
 using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Config;
@@ -33,21 +32,10 @@ namespace OnlineMarkingVerificationPlugin.Tests
 
         protected GisMtTestBase(int unavailabilityPeriod = 900000, int refreshPeriod = 3600000, bool startCdn = true)
         {
-            // Mono's HttpListener may still hold a port that was free a moment ago: take others then.
-            for (var attempt = 0; !(Servers?.IsRunning ?? false); attempt++)
-            {
-                Slow = StandInServers.FreePort();
-                Fast = StandInServers.FreePort();
-                Servers = new StandInServers(new[] { Slow, Fast }, null);
-                Servers.SetHealthDelay(Slow, 150);
-                try
-                {
-                    Servers.Start();
-                }
-                catch (HttpListenerException) when (attempt < 5)
-                {
-                }
-            }
+            Servers = TestHost.StartServers(2, false);
+            Slow = Servers.GisMtPorts[0];
+            Fast = Servers.GisMtPorts[1];
+            Servers.SetHealthDelay(Slow, 150);
 
             Cdn = TestHost.RegisterOnlineServices(Slow, null, unavailabilityPeriod, refreshPeriod);
             if (startCdn)

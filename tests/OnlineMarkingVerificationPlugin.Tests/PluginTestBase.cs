@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
 using Brarovo.Front.Api;
 using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.AuthenticationStore;
 using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Cdn;
@@ -41,17 +40,7 @@ namespace OnlineMarkingVerificationPlugin.Tests
 
         protected PluginTestBase(bool withModule = true, string storedPassword = ModulePassword, bool start = true)
         {
-            for (var attempt = 0; !(Servers?.IsRunning ?? false); attempt++)
-            {
-                Servers = new StandInServers(new[] { StandInServers.FreePort() }, withModule ? StandInServers.FreePort() : (int?)null);
-                try
-                {
-                    Servers.Start();
-                }
-                catch (HttpListenerException) when (attempt < 5)
-                {
-                }
-            }
+            Servers = TestHost.StartServers(1, withModule);
 
             TestHost.RegisterBasics();
             TestHost.WriteVersion1Settings();

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Net;
 using Brarovo.Front.Api;
 using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.AuthenticationStore;
 using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Cdn;
@@ -12,6 +14,7 @@ using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage.OnlineCheck
 using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OnlineCheck;
 using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Services;
 using FrontHost;
+using StandIn.Servers;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -36,7 +39,7 @@ namespace OnlineMarkingVerificationPlugin.Tests
             Host = new Host(Path.Combine(Root, "configs"), Path.Combine(Root, "data"), null);
             Host.PointsOfSale.Add(new PointOfSale { Name = "Зал", IsDefault = true, CashRegister = DefaultRegister });
             Host.PointsOfSale.Add(new PointOfSale { Name = "Бар", CashRegister = SecondRegister });
-            Host.Users.Add(new User { Name = "Плагин", Pin = Program.PluginUserPin });
+            Host.Users.Add(new User { Name = "Плагин", Pin = FrontHost.Program.PluginUserPin });
             Host.SetPluginContext();
         }
 
@@ -64,6 +67,25 @@ namespace OnlineMarkingVerificationPlugin.Tests
                 ConfigMigration1.Instance, ConfigMigration2.Instance, ConfigMigration3.Instance, ConfigMigration4.Instance,
                 ConfigMigration5_1.Instance, ConfigMigration5_2.Instance, ConfigMigration6.Instance,
             });
+        }
+
+        /// <summary>Starts the stand-in servers on free ports: this many GIS MT hosts, and the local module if asked.</summary>
+        public static StandInServers StartServers(int gisMtHosts, bool withModule)
+        {
+            // Mono's HttpListener may still hold a port that was free a moment ago: take others then.
+            for (var attempt = 0; ; attempt++)
+            {
+                var servers = new StandInServers(Enumerable.Range(0, gisMtHosts).Select(_ => StandInServers.FreePort()).ToList(),
+                    withModule ? StandInServers.FreePort() : (int?)null);
+                try
+                {
+                    servers.Start();
+                    return servers;
+                }
+                catch (HttpListenerException) when (attempt < 5)
+                {
+                }
+            }
         }
 
         /// <summary>Puts the shipped version-1 settings file (src/App.config) in the configs folder.</summary>
