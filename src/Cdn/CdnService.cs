@@ -536,11 +536,11 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Cdn
                 }
 
                 // A forced check always sends a new request, replacing any cached one for this
-                // token; a request made just above is not sent twice.
+                // token; a request made just above is not sent twice. The replaced request is
+                // dropped, not disposed, as in StopInternal: it may still be running.
                 else if ((getCdnListTask.IsCanceled || getCdnListTask.IsFaulted) || forceUpdate)
                 {
-                    getCdnListTasks.TryRemove(gisMtToken, out var task);
-                    task.Dispose();
+                    getCdnListTasks.TryRemove(gisMtToken, out _);
                     getCdnListTask = GetCdnListAsync(gisMtToken, cancellationToken);
                     getCdnListTasks.TryAdd(gisMtToken, getCdnListTask);
                 }
