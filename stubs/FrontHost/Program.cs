@@ -1,6 +1,7 @@
 // Stand-in host program: the start. It sets the plug-in's context, creates the plug-in and reads
 // the cashier's typed commands (see README).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Brarovo.Front.Api;
@@ -62,8 +63,8 @@ namespace FrontHost
     }
 
     /// <summary>
-    /// The cashier's commands: menu, new, open N, close, add PRODUCT CODE, pay, refund, external PRODUCT CODE,
-    /// show, quit. A code may write the group separator as \u001d.
+    /// The cashier's commands: menu, new, open N, close, add PRODUCT CODE, pay, refund, correction,
+    /// external PRODUCT CODE, show, quit. A code may write the group separator as \u001d.
     /// </summary>
     public class Session
     {
@@ -145,13 +146,16 @@ namespace FrontHost
                 case "refund":
                     PrintCheque(lastPaid, true);
                     return;
+                case "correction":
+                    PrintCorrection(lastPaid);
+                    return;
                 case "external":
                     var result = host.CallExternalOperation<(string, string, int, Guid), string>(
                         "OnlineMarkingVerificationPlugin", "OnlineCheck", (Code(words), "0", 1, FindProduct(words[1]).Id));
                     output.WriteLine(result);
                     return;
                 default:
-                    output.WriteLine("commands: menu, new, delivery, open N, close, add PRODUCT CODE, show, pay, refund, external PRODUCT CODE, quit");
+                    output.WriteLine("commands: menu, new, delivery, open N, close, add PRODUCT CODE, show, pay, refund, correction, external PRODUCT CODE, quit");
                     return;
             }
         }
@@ -173,21 +177,43 @@ namespace FrontHost
             var cashRegister = host.PointsOfSale.First(p => p.IsDefault).CashRegister;
             var task = new ChequeTask
             {
-                OrderId = order.Id, OrderNumber = order.Number, IsRefund = isRefund,
-                Sales = order.ProductItems.Select(i => new ChequeSale
-                {
-                    ProductId = i.Product.Id, CommodityMark = i.CommodityMark,
-                    Ffd12 = new ChequeSaleFfd12Data { MarkingCode = i.CommodityMark },
-                }).ToList(),
+                OrderId = order.Id, OrderNumber = order.Number, IsRefund = isRefund, Sales = Sales(order),
             };
             foreach (var processor in host.ChequeProcessors.ToList())
                 processor.BeforeDoChequeAction(task, cashRegister, null, host.ViewManager);
-            output.WriteLine(isRefund ? "refund cheque:" : "cheque:");
-            foreach (var sale in task.Sales)
-                output.WriteLine($"  {host.GetProductById(sale.ProductId).Name} {sale.Ffd12.MarkingCode?.Replace("\u001d", "\\u001d")}");
+            PrintSales(isRefund ? "refund cheque:" : "cheque:", task.Sales);
             foreach (var processor in host.ChequeProcessors.ToList())
                 processor.AfterDoChequeAction(task, new PostResult { Success = true }, cashRegister, host, host.ViewManager);
             return task;
+        }
+
+        /// <summary>A sale-return correction of a paid order, with the cheque processors called around it.</summary>
+        public Ffd11CorrectionTask PrintCorrection(Order order)
+        {
+            var cashRegister = host.PointsOfSale.First(p => p.IsDefault).CashRegister;
+            var task = new Ffd11CorrectionTask
+            {
+                DocumentType = CorrectionDocumentType.SaleReturn, OrderId = order.Id, OrderNumber = order.Number, Sales = Sales(order),
+            };
+            foreach (var processor in host.ChequeProcessors.ToList())
+                processor.BeforeDoFfd11CorrectionOnPaymentOrderAction(task, cashRegister, host.ViewManager);
+            PrintSales("correction cheque:", task.Sales);
+            foreach (var processor in host.ChequeProcessors.ToList())
+                processor.AfterDoFfd11CorrectionOnPaymentOrderAction(task, new PostResult { Success = true }, cashRegister, host, host.ViewManager);
+            return task;
+        }
+
+        private static List<ChequeSale> Sales(Order order) => order.ProductItems.Select(i => new ChequeSale
+        {
+            ProductId = i.Product.Id, CommodityMark = i.CommodityMark,
+            Ffd12 = new ChequeSaleFfd12Data { MarkingCode = i.CommodityMark },
+        }).ToList();
+
+        private void PrintSales(string heading, List<ChequeSale> sales)
+        {
+            output.WriteLine(heading);
+            foreach (var sale in sales)
+                output.WriteLine($"  {host.GetProductById(sale.ProductId).Name} {sale.Ffd12.MarkingCode?.Replace("\u001d", "\\u001d")}");
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using Brarovo.Front.Api.Data.Device.Tasks;
 using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.AuthenticationStore;
 using Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Properties;
 using FrontHost;
@@ -213,12 +212,7 @@ namespace OnlineMarkingVerificationPlugin.Tests
                 cheque.Sales.Single().Ffd12.MarkingCode);
             WaitFor(() => Servers.Registry.IsSold(Cis("allowed")));
 
-            var correction = new Ffd11CorrectionTask
-            {
-                DocumentType = CorrectionDocumentType.SaleReturn, OrderId = order.Id,
-                Sales = cheque.Sales.Select(s => new ChequeSale { ProductId = s.ProductId, CommodityMark = s.CommodityMark, Ffd12 = new ChequeSaleFfd12Data { MarkingCode = s.CommodityMark } }).ToList(),
-            };
-            var corrected = Host.ChequeProcessors.Single().BeforeDoFfd11CorrectionOnPaymentOrderAction(correction, TestHost.DefaultRegister, Host.ViewManager);
+            var corrected = Cashier.PrintCorrection(order);
             Assert.Equal(cheque.Sales.Single().Ffd12.MarkingCode, corrected.Sales.Single().Ffd12.MarkingCode);
 
             Cashier.PrintCheque(order, true);
