@@ -123,7 +123,8 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Cdn
         public Uri GetCurrentUri(CancellationToken externalCancellationToken = default(CancellationToken))
         {
             // Linked so the wait ends either when the service stops or when the caller cancels.
-            var cancellationTokenSource = CancellationTokenSource.CreateLinkedTokenSource(InnerTokenSource.Token, externalCancellationToken);
+            // After Stop only the caller's token applies.
+            var cancellationTokenSource = CancellationTokenSource.CreateLinkedTokenSource(InnerTokenSource?.Token ?? CancellationToken.None, externalCancellationToken);
             lock (InitializationTaskLock)
             {
                 // Waits only while initialization is still running. Once it has finished, the
@@ -152,6 +153,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Cdn
                 }
             }
 
+            cancellationTokenSource.Dispose();
             // Returns null when the list is empty or every host is marked unavailable, so callers
             // must handle null.
             lock (CdnListLock)
@@ -298,11 +300,11 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Cdn
                 }
 
                 // A canceled or faulted task would otherwise be returned from the cache on every
-                // call. forceUpdate also replaces a task that succeeded.
+                // call. forceUpdate also replaces a task that succeeded. The replaced task is
+                // dropped, not disposed: it may still be running.
                 if (getCdnListTask.IsCanceled || getCdnListTask.IsFaulted || forceUpdate)
                 {
-                    getCdnListTasks.TryRemove(gisMtToken, out var someTask);
-                    someTask.Dispose();
+                    getCdnListTasks.TryRemove(gisMtToken, out _);
 
                     getCdnListTask = GetCdnListAsync(gisMtToken, token);
                     getCdnListTasks.TryAdd(gisMtToken, getCdnListTask);
@@ -428,7 +430,8 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Cdn
             cdnListRefreshUri = uriBuilder.Uri;
 
             // Due time 0 makes the first timer refresh start at once, alongside the retry loop
-            // below.
+            // below. A reinitialization replaces the timer of the previous start.
+            refreshTimer?.Dispose();
             refreshTimer = new Timer(
                                      RefreshTimerCallback,
                                      0,
@@ -472,21 +475,15 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Cdn
                 Log.Error("Error occurred while disposing CdnService.", ex);
             }
 
+            // The tasks are dropped, not disposed: a load or refresh may still be running here.
             lock (InitializationTaskLock)
             {
-                initializationTask?.Dispose();
                 initializationTask = null;
             }
 
             lock (RefreshTaskLock)
             {
-                refreshCdnListTask?.Dispose();
                 refreshCdnListTask = null;
-            }
-
-            foreach (var task in getCdnListTasks)
-            {
-                task.Value?.Dispose();
             }
 
             getCdnListTasks?.Clear();
@@ -564,8 +561,8 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Cdn
                     Log.Info($"Cdn list refresh failed - using old list. " +
                              $"Uri: {cdnListRefreshUri}, HTTP code: {(int)request.HttpCode} - {request.HttpCode}, " +
                              $"HttpClientException: {request.Exception?.Message}");
-                    getCdnListTasks.TryRemove(gisMtToken, out var someTask);
-                    someTask.Dispose();
+                    getCdnListTasks.TryRemove(gisMtToken, out _);
+                    task.Dispose();
                     return false;
                 }
 

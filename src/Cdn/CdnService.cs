@@ -109,7 +109,8 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Cdn
             cdnListRefreshUri = cdnListRefreshUriBuilder.Uri;
 
             // Periodic forced refresh. The first tick comes after one full RefreshPeriod; the loop
-            // below does the initial load.
+            // below does the initial load. A reload replaces the timer of the previous start.
+            refreshTimer?.Dispose();
             refreshTimer = new Timer(RefreshTimerCallback, 0, serviceConfig.RefreshPeriod, serviceConfig.RefreshPeriod);
 
             while (true)
@@ -232,8 +233,8 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Cdn
                     Log.Info("Cdn list refresh failed - using old list. " + 
                              $"Uri: {cdnListRefreshUri}, HTTP code: {(int)response.HttpCode} - {response.HttpCode}, " + 
                              "HttpClientException: " + response.Exception?.Message);
-                    getCdnListTasks.TryRemove(gisMtToken, out var task);
-                    task.Dispose();
+                    getCdnListTasks.TryRemove(gisMtToken, out _);
+                    getCdnListTask.Dispose();
                     return false;
                 }
 
@@ -384,7 +385,8 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Cdn
         /// </summary>
         public Uri GetCurrentUri(CancellationToken externalCancellationToken = default)
         {
-            var cancellationToken = CancellationTokenSource.CreateLinkedTokenSource(InnerTokenSource.Token, externalCancellationToken);
+            // After Stop only the caller's token applies.
+            var cancellationToken = CancellationTokenSource.CreateLinkedTokenSource(InnerTokenSource?.Token ?? CancellationToken.None, externalCancellationToken);
             
             // The wait holds the lock, so other callers and reload starts queue behind it.
             lock (InitializationTaskLock)
@@ -413,6 +415,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Cdn
                 }
             }
 
+            cancellationToken.Dispose();
             lock (CdnListLock)
             {
                 return CdnList.FirstOrDefault(c => c.IsAvailable);

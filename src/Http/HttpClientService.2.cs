@@ -5,6 +5,7 @@ using System;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
@@ -85,9 +86,9 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Http
 
             if (!string.IsNullOrEmpty(request.RequestPath))
             {
-                if (!request.RequestPath.StartsWith(UriPathDelimiter) && !uri.PathAndQuery.EndsWith(UriPathDelimiter))
+                if (!request.RequestPath.StartsWith(UriPathDelimiter))
                     request.RequestPath = request.RequestPath.Insert(0, UriPathDelimiter);
-                builder.Path += request.RequestPath;
+                builder.Path = builder.Path.TrimEnd(UriPathDelimiter[0]) + request.RequestPath;
             }
 
             if (request.Params.Any())
@@ -115,9 +116,8 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Http
             var content = new StringContent(jsonRequest);
             content.Headers.ContentType =
                 new MediaTypeWithQualityHeaderValue(request.ContentType);
-            // The length is the character count of the JSON string, which equals the UTF-8 byte
-            // count only for ASCII text.
-            content.Headers.Add(HttpConsts.ContentLengthHeaderKey, jsonRequest.Length.ToString());
+            // The length is the UTF-8 byte count of the JSON string, the encoding StringContent sends.
+            content.Headers.Add(HttpConsts.ContentLengthHeaderKey, Encoding.UTF8.GetByteCount(jsonRequest).ToString());
 
             httpRequest.Content = content;
             return httpRequest;

@@ -3,6 +3,7 @@ using System.Collections.Specialized;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
@@ -53,7 +54,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Http
                 {
                     request.RequestPath = request.RequestPath.Insert(0, UriPathDelimiter);
                 }
-                uriBuilder.Path += request.RequestPath;
+                uriBuilder.Path = uriBuilder.Path.TrimEnd(UriPathDelimiter[0]) + request.RequestPath;
             }
             if (request.Params.Any())
             {
@@ -84,7 +85,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Http
             var jsonContent = JsonConvert.SerializeObject(request);
             var stringContent = new StringContent(jsonContent);
             stringContent.Headers.ContentType = new MediaTypeWithQualityHeaderValue(request.ContentType);
-            stringContent.Headers.Add(HttpConsts.ContentLengthHeaderKey, jsonContent.Length.ToString());
+            stringContent.Headers.Add(HttpConsts.ContentLengthHeaderKey, Encoding.UTF8.GetByteCount(jsonContent).ToString());
             httpMessage.Content = stringContent;
             return httpMessage;
         }

@@ -124,6 +124,10 @@ namespace OnlineMarkingVerificationPlugin.Tests
 
             var lists = Servers.Requests.Count(r => r.Path.EndsWith("/info"));
             Assert.True(SpinWait.SpinUntil(() => Servers.Requests.Count(r => r.Path.EndsWith("/info")) > lists, 3000));
+            Assert.Equal("/api/v4/true-api/cdn/info", Servers.Requests.Last(r => r.Path.EndsWith("/info")).Path);
+
+            Cdn.Stop();
+            Assert.Equal(Fast, CurrentPort());
         }
 
         [Fact]
@@ -133,6 +137,11 @@ namespace OnlineMarkingVerificationPlugin.Tests
             Cdn.MarkAsUnavailable(new Uri("http://127.0.0.1:" + Slow));
 
             Assert.Equal(Fast, CurrentPort());
+
+            // The reload's timer replaces the first one: one timed refresh a period, not two.
+            var lists = Servers.Requests.Count(r => r.Path.EndsWith("/info"));
+            Thread.Sleep(3300);
+            Assert.InRange(Servers.Requests.Count(r => r.Path.EndsWith("/info")) - lists, 1, 2);
         }
     }
 
@@ -183,6 +192,18 @@ namespace OnlineMarkingVerificationPlugin.Tests
             var stored = Assert.Single(ServiceProvider.GetService<ICodesChecksStorageService>().GetOnlineCheckCodeItems(cis));
             Assert.Equal(new object[] { code.Found, code.Sold, code.IsBlocked, code.Realizable, code.ExpireDate },
                 new object[] { stored.Found, stored.Sold, stored.IsBlocked, stored.Realizable, stored.ExpireDate });
+        }
+
+        [Fact]
+        public void CodeWithACyrillicLetterReachesGisMtWhole()
+        {
+            var cis = Codes.Clothes.Replace('Q', 'Ж');
+
+            var result = Check(cis);
+
+            Assert.Equal(OnlineCheckStatus.Success, result.OnlineCheckStatus);
+            Assert.Equal(OnlineCodeCheckStatus.CodeIsNotFound, Assert.Single(result.Codes).CodeCheckStatus);
+            Assert.Equal(cis, (string)JObject.Parse(Servers.Requests.Single(r => r.Method == "POST").Body)["codes"][0]);
         }
 
         [Theory]
