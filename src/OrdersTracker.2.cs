@@ -508,7 +508,6 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin
 						// A missing timestamp is stored as null.
 						FillExternalData(offlineCheckResult.ReqId, offlineCheckResult.ReqTimestamp?.ToString(), context, currentItem);
 						checkedCount++;
-						break;
 					}
 					else
 					{

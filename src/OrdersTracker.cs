@@ -622,7 +622,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin
                         if (!canSale)
                         {
                             Log.Info("Sale with price from code was declined by user. Code: " + checkItem.CommodityMark);
-                            return null;
+                            return false;
                         }
 
                         // Accepting means selling at the price read from the code.

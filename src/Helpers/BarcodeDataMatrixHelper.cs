@@ -487,7 +487,8 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
         /// <param name="shortMark">краткая версия штрихкода</param>
         public static bool IsDataMatrixGSMark(string mark, out string gtin, out string serial, out string shortMark)
         {
-            var hasGs = mark.Any(c => c == '\x1D');
+            // A GS at index 0 is the prefix, not a separator.
+            var hasGs = mark.Skip(1).Any(c => c == '\x1D');
 
             serial = null;
             gtin = null;

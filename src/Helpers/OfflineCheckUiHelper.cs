@@ -98,6 +98,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
                 viewManager.ShowClosePopup(
                     UiResources.OfflineCheckCredentials_Header,
                     UiResources.OfflineCheckCredentials_Failed);
+                return;
             }
 
             var message = string.Format(

@@ -172,10 +172,10 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.UI
             switch (priceCheckStatus)
             {
                 case LocalPriceCodeCheckStatus.NotFound: return true;
-                case LocalPriceCodeCheckStatus.PriceIsLess: return true;
-                case LocalPriceCodeCheckStatus.PriceIsGreater: return true;
+                case LocalPriceCodeCheckStatus.PriceIsLess: return false;
+                case LocalPriceCodeCheckStatus.PriceIsGreater: return false;
                 
-                case LocalPriceCodeCheckStatus.PriceIsConfirmed: return false;
+                case LocalPriceCodeCheckStatus.PriceIsConfirmed: return true;
                 case LocalPriceCodeCheckStatus.PriceIsNotConfirmed: return false;
                 case LocalPriceCodeCheckStatus.EmergencyState: return false;
                 case LocalPriceCodeCheckStatus.InvalidPriceFormat: return false;

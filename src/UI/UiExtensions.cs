@@ -82,7 +82,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.UI
         /// <returns></returns>
         public static string GetIssueMessage(this OnlineCheckStatus onlineCheckStatus)
         {
-            // Each status needs its own case. One without a case, NotConnected among them, throws
+            // Each status needs its own case. One without a case throws
             // ArgumentOutOfRangeException instead of getting a generic text.
             switch (onlineCheckStatus)
             {
@@ -107,6 +107,8 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.UI
                     return OnlineCheckResources.Warning_CdnIsNotAvailable;
                 case OnlineCheckStatus.TransgranServiceError:
                     return OnlineCheckResources.Error_TransgranError;
+                case OnlineCheckStatus.NotConnected:
+                    return OnlineCheckResources.Error_NotConnected;
                 
                 // Success has its own text, so the method can be called for any outcome that has a
                 // case, not only failures.

@@ -141,6 +141,11 @@ namespace OnlineMarkingVerificationPlugin.Tests
 
             Assert.Equal(150m, order.ProductItems.Single().Price);
             Assert.Single(Records(order));
+
+            // Declined: the item keeps its price and is not recorded as checked.
+            var declined = Add(order, Cigarettes, Cis("tobacco block"), "n");
+            Assert.Equal(140m, declined.Price);
+            Assert.Single(Records(order));
         }
     }
 
@@ -164,6 +169,12 @@ namespace OnlineMarkingVerificationPlugin.Tests
             Assert.Contains(Host.Warnings, text => text.Contains(UiResources.OfflineCheckAllowed));
             Assert.Single(order.ProductItems);
             Assert.Contains(OfflineCheckResources.CheckResult_Blocked, Screen.ToString());
+
+            // The GS prefix alone is no separator: the code without its tail is checked too.
+            var prefixOnly = Cis("allowed").Substring(0, Cis("allowed").IndexOf('\x1D', 1));
+            Add(order, Shoes, prefixOnly);
+            Assert.Equal(prefixOnly, (string)Records(order).Last()["CommodityMark"]);
+            Assert.Empty(Host.Errors);
         }
 
         [Fact]

@@ -2,6 +2,6 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OnlineCheck.HttpEnti
 {
     public static class JsonFormats
     {
-        public const string DefaultDateFormat = "yyyy-MM-dd’T’HH:mm:ss.SSSz";
+        public const string DefaultDateFormat = "yyyy-MM-dd'T'HH:mm:ss.fffK";
     }
 }

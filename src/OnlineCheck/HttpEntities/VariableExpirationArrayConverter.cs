@@ -24,7 +24,13 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OnlineCheck.HttpEnti
         /// </summary>
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
-            // Expects a JSON object. A null or array token makes JObject.Load throw.
+            // Expects a JSON object. A null token gives null; an array token makes JObject.Load
+            // throw.
+            if (reader.TokenType == JsonToken.Null)
+            {
+                return null;
+            }
+
             var jObject = JObject.Load(reader);
             var result = new Dictionary<string, DateTime>();
 

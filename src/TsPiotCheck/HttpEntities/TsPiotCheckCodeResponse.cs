@@ -40,7 +40,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.TsPiotCheck.HttpEnti
         /// The format string is handed to the ISO converter's DateTimeFormat unchanged, so parsing
         /// follows its characters exactly as written.
         /// </summary>
-        [JsonProperty("expireDate"), JsonConverter(typeof(DateFormatConverter), "yyyy-MM-dd’T’HH:mm:ss.SSSz")]
+        [JsonProperty("expireDate"), JsonConverter(typeof(DateFormatConverter), "yyyy-MM-dd'T'HH:mm:ss.fffK")]
         public DateTime? ExpireDate { get; set; }
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.TsPiotCheck.HttpEnti
         [JsonProperty("variableExpirations"), JsonConverter(typeof(VariableExpirationArrayConverter))]
         public Dictionary<string, DateTime> VariableExpirations { get; set; }
 
-        [JsonProperty("productionDate"), JsonConverter(typeof(DateFormatConverter), "yyyy-MM-dd’T’HH:mm:ss.SSSz")]
+        [JsonProperty("productionDate"), JsonConverter(typeof(DateFormatConverter), "yyyy-MM-dd'T'HH:mm:ss.fffK")]
         public DateTime? ProductionDate { get; set; }
 
         [JsonProperty("productWeight")]
@@ -145,8 +145,9 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.TsPiotCheck.HttpEnti
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
-            // Expects a JSON object at the reader; a JSON null or an array makes JObject.Load
-            // throw.
+            // Expects a JSON object at the reader; a JSON null gives null, and an array makes
+            // JObject.Load throw.
+            if (reader.TokenType == JsonToken.Null) return null;
             var jsonObject = Newtonsoft.Json.Linq.JObject.Load(reader);
             var result = new Dictionary<string, DateTime>();
 
