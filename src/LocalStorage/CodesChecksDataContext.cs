@@ -288,9 +288,8 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage
         /// </summary>
         public int DeleteExpiredOnlineChecks(DateTime expiredDate)
         {
-            // The count uses a strict time comparison, while the loop below compares dates only
-            // and also deletes checks from later on the expiry day itself, so the returned number
-            // can be smaller than the rows actually deleted.
+            // The count and the loop below use the same strict time comparison, so the returned
+            // number is the number of checks deleted.
             var count = OnlineChecks.Count(x => x.CheckDateTime < expiredDate);
             if (count == 0)
                 return 0;
@@ -299,7 +298,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage
             // there deletes nothing.
             foreach (var onlineCheckEntity in OnlineChecks)
             {
-                if (onlineCheckEntity.CheckDateTime.Date > expiredDate.Date)
+                if (onlineCheckEntity.CheckDateTime >= expiredDate)
                     continue;
                 OnlineChecks.DeleteOnSubmit(onlineCheckEntity);
                 // Code checks of each deleted online check are queued for deletion too; their Ogv,

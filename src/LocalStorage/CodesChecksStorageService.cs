@@ -364,8 +364,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage
         {
             using (var context = GetDataContext())
             {
-                // The isSold argument is not passed on; the context call gets only the code.
-                var result = context.SetCodeIsSold(code);
+                var result = context.SetCodeIsSold(code, isSold);
                 return result;
             }
         }

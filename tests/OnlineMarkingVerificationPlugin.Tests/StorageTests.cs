@@ -52,7 +52,7 @@ namespace OnlineMarkingVerificationPlugin.Tests
                 Codes = new List<OnlineCodeCheckResultModel>(),
             };
             var checkId = storage.Insert(check);
-            storage.Insert(new OnlineCodeCheckResultModel { Cis = Codes.TobaccoPack, Found = true, CodeCheckStatus = OnlineCodeCheckStatus.IsAllowed }, checkId);
+            storage.Insert(new OnlineCodeCheckResultModel { Cis = Codes.TobaccoPack, Found = true, CodeCheckStatus = OnlineCodeCheckStatus.IsAllowed, GroupIds = new[] { 3 } }, checkId);
 
             var read = storage.GetOnlineCheckItem(checkId);
             Assert.Equal("req-1", read.ReqId);
@@ -60,9 +60,15 @@ namespace OnlineMarkingVerificationPlugin.Tests
             var code = Assert.Single(storage.GetOnlineCheckCodeItems(Codes.TobaccoPack));
             Assert.True(code.Found);
             Assert.Equal(OnlineCodeCheckStatus.IsAllowed, code.CodeCheckStatus);
+            Assert.Equal(new[] { 3 }, storage.GetOnlineCheckItemWithCodes(checkId).Codes.Single().GroupIds);
 
-            Assert.Equal(1, storage.DeleteExpiredOnlineChecks(DateTime.Now.AddDays(-30)));
+            // A check made later on the cutoff's own day is kept.
+            var cutoff = DateTime.Today.AddDays(-30).AddHours(12);
+            check.CheckDateTime = cutoff.AddHours(1);
+            storage.Insert(new OnlineCodeCheckResultModel { Cis = Codes.TobaccoBlock, Found = true }, storage.Insert(check));
+            Assert.Equal(1, storage.DeleteExpiredOnlineChecks(cutoff));
             Assert.Empty(storage.GetOnlineCheckCodeItems(Codes.TobaccoPack));
+            Assert.Single(storage.GetOnlineCheckCodeItems(Codes.TobaccoBlock));
         }
 
         [Fact]
@@ -94,6 +100,21 @@ namespace OnlineMarkingVerificationPlugin.Tests
 
             Assert.False(new DatabaseUpgradeService().UpgradeDatabase());
             Assert.Equal(0, Scalar("UpgradeScripts.sdf", "SELECT COUNT(*) FROM UpgradeScripts"));
+
+            // A script whose check throws fails the upgrade too.
+            TestHost.Register(typeof(List<IUpgradeScript>), new List<IUpgradeScript> { new ThrowingScript() });
+            Assert.False(new DatabaseUpgradeService().UpgradeDatabase());
+        }
+
+        private sealed class ThrowingScript : IUpgradeScript
+        {
+            public bool IsNeedApply(SqlCeConnection connection) => throw new SqlCeException("check failed");
+
+            public bool TryApply(SqlCeConnection connection) => true;
+
+            public string ScriptName => "Throwing";
+
+            public int Number => 2;
         }
     }
 }

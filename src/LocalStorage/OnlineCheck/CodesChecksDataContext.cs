@@ -300,8 +300,8 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage.OnlineC
         /// <returns>Количество удаленных записей.</returns>
         public int DeleteExpiredOnlineChecks(DateTime expiredDate)
         {
-            // The count compares the full date and time, while the loop below compares dates only,
-            // so the number returned can differ from the number of rows deleted.
+            // The count and the loop below compare the full date and time, so the number returned
+            // is the number of checks deleted.
             var totalCount = OnlineChecks.Count(_ => _.CheckDateTime < expiredDate);
 
             if (totalCount == 0)
@@ -312,9 +312,8 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage.OnlineC
 
             foreach (var onlineCheckEntity in OnlineChecks)
             {
-                // Checks on any day up to and including the day of expiredDate are deleted, even
-                // those later that day.
-                if (onlineCheckEntity.CheckDateTime.Date > expiredDate.Date)
+                // Checks from expiredDate on are kept, those later on the same day too.
+                if (onlineCheckEntity.CheckDateTime >= expiredDate)
                 {
                     continue;
                 }

@@ -266,8 +266,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage.OnlineC
         }
 
         /// <summary>
-        /// The models built in the loop are thrown away. The returned model is built only from the
-        /// entities, so the additional info is read but does not reach the caller.
+        /// The codes come back with their additional info (group ids, OGVs, variable expirations).
         /// </summary>
         public OnlineCheckResultModel GetOnlineCheckItemWithCodes(Guid onlineCheckId)
         {
@@ -275,14 +274,18 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage.OnlineC
             {
                 var onlineCheckEntity = context.GetOnlineCheckItem(onlineCheckId);
                 var onlineCodeCheckEntities = context.GetOnlineCheckCodeItems(onlineCheckId);
+                var onlineCodeCheckModels = new List<OnlineCodeCheckResultModel>();
 
                 foreach (var onlineCodeCheckEntity in onlineCodeCheckEntities)
                 {
                     var onlineCodeCheckModel = CheckEntitiesConverters.CreateModel(onlineCodeCheckEntity);
                     ReadCodeAdditionalInfo(context, onlineCodeCheckModel, onlineCodeCheckEntity.CodeCheckId);
+                    onlineCodeCheckModels.Add(onlineCodeCheckModel);
                 }
 
-                return CheckEntitiesConverters.CreateModel(onlineCheckEntity, onlineCodeCheckEntities);
+                var onlineCheckModel = CheckEntitiesConverters.CreateModel(onlineCheckEntity);
+                onlineCheckModel.Codes = onlineCodeCheckModels;
+                return onlineCheckModel;
             }
         }
 

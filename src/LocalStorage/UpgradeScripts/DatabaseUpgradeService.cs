@@ -125,8 +125,8 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage.Upgrade
 
         /// <summary>
         /// Returns true when nothing is pending or every pending script was applied or skipped as
-        /// not needed; returns false if any TryApply failed. An exception is logged but still
-        /// yields true unless an earlier script failed.
+        /// not needed; returns false if any TryApply failed. An exception is logged and yields
+        /// false; the scripts after it are not run.
         /// </summary>
         public bool UpgradeDatabase()
         {
@@ -188,6 +188,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage.Upgrade
                 catch (Exception e)
                 {
                     Log.Error("Database upgrade failed with exception", e);
+                    isUpgradeFailed = true;
                 }
                 finally
                 {
