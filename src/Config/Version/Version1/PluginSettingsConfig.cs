@@ -3,7 +3,8 @@ using System;
 namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Config.Version.Version1
 {
     /// <summary>
-    /// Holds the delivery-order switch and the expired-days limit; the default limit is 90.
+    /// Holds the delivery-order switch, the expired-days limit and the strict price check switch;
+    /// the default limit is 90. StrictPriceCheck stays null when the file lacks it.
     /// </summary>
     [Serializable]
     public class PluginSettingsConfig
@@ -11,5 +12,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Config.Version.Versi
         public int ExpiredDaysLimit { get; set; }
         
         public bool EnabledPluginForDeliveryOrders { get; set; }
+
+        public bool? StrictPriceCheck { get; set; }
     }
 }
