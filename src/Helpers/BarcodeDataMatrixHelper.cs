@@ -38,7 +38,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
             gtin = null;
             shortMark = mark;
             var offset = 0;
-            if (mark[0] == '\x1D')
+            if (mark[0] == BarcodeConsts.SeparatorMark)
             {
                 ++offset;//конец идентификационного префикса
                 shortMark = shortMark.Substring(1);               
@@ -55,7 +55,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
             }
 
             offset++;
-            for (int i = offset; i < 14 + offset; ++i)
+            for (int i = offset; i < BarcodeConsts.LengthOfGtinMark + offset; ++i)
             {
                 if (!Char.IsDigit(mark[i]))
                 {
@@ -63,21 +63,21 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
                 }
             }
 
-            if (mark[14 + offset] != '2')
+            if (mark[BarcodeConsts.LengthOfGtinMark + offset] != '2')
             {
                 return false;
             }
 
-            if (mark[14 + offset + 1] != '1')
+            if (mark[BarcodeConsts.LengthOfGtinMark + offset + 1] != '1')
             {
                 return false;
             }
 
-            gtin = mark.Substring(offset, 14);
+            gtin = mark.Substring(offset, BarcodeConsts.LengthOfGtinMark);
 
             // shortMark has already lost its leading GS, so this finds the separator after the
             // serial.
-            var gsIndex = shortMark.IndexOf('\x1D');
+            var gsIndex = shortMark.IndexOf(BarcodeConsts.SeparatorMark);
             if (gsIndex != -1)
                 shortMark = shortMark.Substring(0, gsIndex);
 
@@ -100,16 +100,16 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
             if (string.IsNullOrWhiteSpace(mark)) return false;
 
             // Index 0 is skipped so the prefix GS is not counted as a field separator.
-            var hasGs = mark.Where((markChar, i) => i != 0 && markChar == '\x1D').Any();
-            var hasPrefix = mark[0] == '\x1D'; 
+            var hasGs = mark.Where((markChar, i) => i != 0 && markChar == BarcodeConsts.SeparatorMark).Any();
+            var hasPrefix = mark[0] == BarcodeConsts.SeparatorMark; 
 
             //В доке нет гарантии, что будет разделитель, поэтому расчитываем на то, что максимальных или минимальный сценарй
-            if ((mark.Length == 32 && hasGs && hasPrefix)//все присутсвует
+            if ((mark.Length == BarcodeConsts.DairyProductMarkLength && hasGs && hasPrefix)//все присутсвует
                 || (mark.Length == 31 && (hasGs ^ hasPrefix))//отсутствует что то
                 || (mark.Length == 30 && !hasGs && !hasPrefix))//нет ни того нни другого
             {
-                string markPrefixMoreData;
-                if (CheckMarkPrefix(mark, out markPrefixMoreData, out shortMark))
+                string prefixGtin;
+                if (CheckMarkPrefix(mark, out prefixGtin, out shortMark))
                 {
                     // 18 = "01" + 14 digits + "21", the start of the serial when there is no
                     // prefix.
@@ -118,13 +118,13 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
                     if (hasPrefix)
                         ++offset;
 
-                    var realSerial = mark.Substring(offset, 6);
+                    var realSerial = mark.Substring(offset, BarcodeConsts.LengthOfSerialDairyProduct);
                     
-                    offset += 6;
+                    offset += BarcodeConsts.LengthOfSerialDairyProduct;
 
                     if (hasGs)
                     {
-                        if (mark[offset] != '\x1D')
+                        if (mark[offset] != BarcodeConsts.SeparatorMark)
                         {
                             return false;
                         }
@@ -141,7 +141,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
                         return false;
                     }
 
-                    gtin = markPrefixMoreData;
+                    gtin = prefixGtin;
                     serial = realSerial;
                     return true;
                 }
@@ -167,8 +167,8 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
 
             if (string.IsNullOrWhiteSpace(mark)) return false;
 
-            var hasGs = mark.Where((markChar, i) => i != 0 && markChar == '\x1D').Any();
-            var hasPrefix = mark[0] == '\x1D';
+            var hasGs = mark.Where((markChar, i) => i != 0 && markChar == BarcodeConsts.SeparatorMark).Any();
+            var hasPrefix = mark[0] == BarcodeConsts.SeparatorMark;
 
             // A missing prefix costs one character and missing separators cost two, because there
             // are two GS positions. The full layout is 43: prefix 1 + 18 + serial 6 + GS + "93" +
@@ -179,25 +179,25 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
                 missingChars += 2;
 
             //В доке нет гарантии, что будет разделитель, поэтому расчитываем на то, что максимальных или минимальный сценарй
-            if ((mark.Length >= 43 && hasGs && hasPrefix)//все присутсвует
-                || (mark.Length == 43 - missingChars && (hasGs ^ hasPrefix))//отсутствует что то
+            if ((mark.Length >= BarcodeConsts.WeightedDairyProductMarkLength && hasGs && hasPrefix)//все присутсвует
+                || (mark.Length == BarcodeConsts.WeightedDairyProductMarkLength - missingChars && (hasGs ^ hasPrefix))//отсутствует что то
                 || (mark.Length >= 40 && !hasGs && !hasPrefix))//нет ни того нни другого
             {
-                string markPrefixMoreData;
-                if (CheckMarkPrefix(mark, out markPrefixMoreData, out shortMark))
+                string prefixGtin;
+                if (CheckMarkPrefix(mark, out prefixGtin, out shortMark))
                 {
                     var offset = 18;//с учетом FNC1
                     
                     if (hasPrefix)
                         ++offset;
 
-                    var realSerial = mark.Substring(offset, 6);
+                    var realSerial = mark.Substring(offset, BarcodeConsts.LengthOfSerialWeightedDairyProduct);
                     
-                    offset += 6;
+                    offset += BarcodeConsts.LengthOfSerialWeightedDairyProduct;
 
                     if (hasGs)
                     {
-                        if (mark[offset] != '\x1D')
+                        if (mark[offset] != BarcodeConsts.SeparatorMark)
                         {
                             return false;
                         }
@@ -220,7 +220,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
 
                     if (hasGs)
                     {
-                        if (mark[offset] != '\x1D' )
+                        if (mark[offset] != BarcodeConsts.SeparatorMark )
                         {
                             return false;
                         }
@@ -249,10 +249,10 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
                     offset++;
                     
                     serial = realSerial;
-                    gtin = markPrefixMoreData;
+                    gtin = prefixGtin;
                     // Weight is the six characters after AI 3103, returned as text without a digit
                     // check.
-                    weight = mark.Substring(offset, 6);
+                    weight = mark.Substring(offset, BarcodeConsts.LengthOfWeightDairyProduct);
 
                     return true;
                 }
@@ -275,17 +275,17 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
 
             if (string.IsNullOrWhiteSpace(mark)) return false;
 
-            var hasGs = mark.Where((markChar, i) => i != 0 && markChar == '\x1D').Any();
-            var hasPrefix = mark[0] == '\x1D';
+            var hasGs = mark.Where((markChar, i) => i != 0 && markChar == BarcodeConsts.SeparatorMark).Any();
+            var hasPrefix = mark[0] == BarcodeConsts.SeparatorMark;
 
             //В доке нет гарантии, что будет разделитель, поэтому расчитываем на то, что максимальных или минимальный сценарй
-            if ((mark.Length == 39 && hasGs && hasPrefix)//все присутсвует
+            if ((mark.Length == BarcodeConsts.BottledWaterMarkLength && hasGs && hasPrefix)//все присутсвует
                 || (mark.Length == 38 && (hasGs ^ hasPrefix))//отсутствует что то
                 || (mark.Length == 37 && !hasGs && !hasPrefix))//нет ни того нни другого
             {
 
-                string markPrefixMoreData;
-                if (CheckMarkPrefix(mark, out markPrefixMoreData, out shortMark))
+                string prefixGtin;
+                if (CheckMarkPrefix(mark, out prefixGtin, out shortMark))
                 {
                     //AI 91 и 92 не проверяем
                     var offset = 18;//с учетом FNC1
@@ -295,13 +295,13 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
 
                     // The serial here is 13 characters, against 6 for dairy and 7 for tobacco
                     // blocks and beer.
-                    var realSerial = mark.Substring(offset, 13);
+                    var realSerial = mark.Substring(offset, BarcodeConsts.LengthOfSerialBottledWater);
                     
-                    offset += 13;
+                    offset += BarcodeConsts.LengthOfSerialBottledWater;
 
                     if (hasGs)
                     {
-                        if (mark[offset] != '\x1D')
+                        if (mark[offset] != BarcodeConsts.SeparatorMark)
                         {
                             return false;
                         }
@@ -318,7 +318,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
                         return false;
                     }
 
-                    gtin = markPrefixMoreData;
+                    gtin = prefixGtin;
                     serial = realSerial;
                     return true;
                 }
@@ -342,15 +342,15 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
             shortMark = null;
 
             if (string.IsNullOrWhiteSpace(mark)) return false;
-            var hasPrefix = mark[0] == '\x1D';
+            var hasPrefix = mark[0] == BarcodeConsts.SeparatorMark;
             // Pack code without AIs: 14 gtin digits, 7 serial, 4 price, then 4 more characters.
             // That is 29 in all, or 30 with the prefix.
-            if (hasPrefix && mark.Length != 30
+            if (hasPrefix && mark.Length != BarcodeConsts.TobaccoMarkLength
                 || !hasPrefix && mark.Length != 29)
             {
                 return false;
             }
-            for (int i = 0; i < 14; ++i)
+            for (int i = 0; i < BarcodeConsts.LengthOfGtinMark; ++i)
             {
                 if (!(i == 0 && hasPrefix) && !Char.IsDigit(mark[i]))
                 {
@@ -358,12 +358,12 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
                 }
             }
             var offset = hasPrefix ? 1 : 0;
-            gtin = mark.Substring(offset, 14);
-            serial = mark.Substring(offset + 14, 7);
+            gtin = mark.Substring(offset, BarcodeConsts.LengthOfGtinMark);
+            serial = mark.Substring(offset + BarcodeConsts.LengthOfGtinMark, BarcodeConsts.LengthOfSerialTobaccoMark);
             // shortMark is gtin plus serial, 21 characters.
             shortMark = mark.Substring(offset, 21);
             // Price is the 4 characters after the serial and is not checked for digits.
-            price = mark.Substring(offset + 21, 4);
+            price = mark.Substring(offset + BarcodeConsts.PositionOfPriceTobaccoMark, BarcodeConsts.LengthOfPriceTobaccoMark);
             return true;
         }
         /// <summary>
@@ -382,20 +382,20 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
             shortMark = null;
 
             if (string.IsNullOrWhiteSpace(mark)) return false;
-            var hasGs = mark.Where((markChar, i) => i != 0 && markChar == '\x1D').Any();
-            var hasPrefix = mark[0] == '\x1D';
+            var hasGs = mark.Where((markChar, i) => i != 0 && markChar == BarcodeConsts.SeparatorMark).Any();
+            var hasPrefix = mark[0] == BarcodeConsts.SeparatorMark;
 
             var missingChars = !hasPrefix ? 1 : 0;
             if (!hasGs)
                 missingChars += 2;
 
             //В доке нет гарантии, что будет разделитель, поэтому расчитываем на то, что максимальных или минимальный сценарй
-            if ((mark.Length >= 44 && hasGs && hasPrefix)//все присутсвует, возможность доп. данных
-                || (mark.Length >= 44 - missingChars && (hasGs ^ hasPrefix))//отсутствует что то, возможность доп. данных
+            if ((mark.Length >= BarcodeConsts.TobaccoBlockMarkLength && hasGs && hasPrefix)//все присутсвует, возможность доп. данных
+                || (mark.Length >= BarcodeConsts.TobaccoBlockMarkLength - missingChars && (hasGs ^ hasPrefix))//отсутствует что то, возможность доп. данных
                 || (mark.Length >= 41 && !hasGs && !hasPrefix))//нет ни того нни другого
             {
-                string markPrefixMoreData;
-                if (!CheckMarkPrefix(mark, out markPrefixMoreData, out shortMark))
+                string prefixGtin;
+                if (!CheckMarkPrefix(mark, out prefixGtin, out shortMark))
                     return false;
 
                 //Проверка состава GSIN
@@ -404,12 +404,12 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
                 if (hasPrefix)
                     ++offset;
 
-                var realSerial = mark.Substring(offset, 7);
-                offset += 7;
+                var realSerial = mark.Substring(offset, BarcodeConsts.LengthOfSerialTobaccoMark);
+                offset += BarcodeConsts.LengthOfSerialTobaccoMark;
 
                 if (hasGs)
                 {
-                    if (mark[offset] != '\x1D')
+                    if (mark[offset] != BarcodeConsts.SeparatorMark)
                     {
                         return false;
                     }
@@ -439,7 +439,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
 
                 // Price is the six characters after "8005" and must all be digits, for example
                 // "000150".
-                var realPrice = mark.Substring(offset + 1, 6);
+                var realPrice = mark.Substring(offset + 1, BarcodeConsts.LengthOfPriceTobaccoBlockMark);
 
                 //цена ввиде 6-ти цифр
                 if (!realPrice.All(Char.IsDigit))
@@ -447,12 +447,12 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
                     return false;
                 }
                 // Skips the '5' and the six price digits.
-                offset += 6 + 1;
+                offset += BarcodeConsts.LengthOfPriceTobaccoBlockMark + 1;
 
 
                 if (hasGs)
                 {
-                    if (mark[offset] != '\x1D')
+                    if (mark[offset] != BarcodeConsts.SeparatorMark)
                     {
                         return false;
                     }
@@ -471,7 +471,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
                 }
 
                 serial = realSerial;
-                gtin = markPrefixMoreData;
+                gtin = prefixGtin;
                 price = realPrice;
                 return true;
             }
@@ -488,20 +488,20 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
         public static bool IsDataMatrixGSMark(string mark, out string gtin, out string serial, out string shortMark)
         {
             // A GS at index 0 is the prefix, not a separator.
-            var hasGs = mark.Skip(1).Any(c => c == '\x1D');
+            var hasGs = mark.Skip(1).Any(c => c == BarcodeConsts.SeparatorMark);
 
             serial = null;
             gtin = null;
             shortMark = null;
 
             // The 21..256 bounds also let CheckMarkPrefix index its 18 or 19 head characters.
-            if (mark.Length < 21 || mark.Length > 256)
+            if (mark.Length < BarcodeConsts.MinLengthOfMark || mark.Length > BarcodeConsts.MaxMarkLength)
             {
                 return false;
             }
 
-            string markPrefixMoreData;
-            if (!CheckMarkPrefix(mark, out markPrefixMoreData, out shortMark))
+            string prefixGtin;
+            if (!CheckMarkPrefix(mark, out prefixGtin, out shortMark))
             {
                 return false;
             }
@@ -511,13 +511,13 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
             if (!hasGs)
             {
                 //Штрихкод в виде DM содержит только gtin
-                gtin = markPrefixMoreData;
+                gtin = prefixGtin;
                 return true;
             }
 
-            var offset = "01".Length + 14 + "21".Length;
+            var offset = BarcodeConsts.CodeOfGtinMark.Length + BarcodeConsts.LengthOfGtinMark + BarcodeConsts.CodeOfSerialTobaccoMark.Length;
 
-            if (mark[0] == '\x1D')
+            if (mark[0] == BarcodeConsts.SeparatorMark)
             {
                 offset++;
             }
@@ -525,11 +525,11 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
             // The search starts two characters into the serial, so the serial is at least two
             // characters long. For example, serial "ABC" then GS gives gsIndex = offset + 3 and
             // length 3.
-            var gsIndex = mark.IndexOf('\x1D', offset + "21".Length);
+            var gsIndex = mark.IndexOf(BarcodeConsts.SeparatorMark, offset + BarcodeConsts.CodeOfSerialTobaccoMark.Length);
             var serialLength = gsIndex - offset;
 
             serial = mark.Substring(offset, serialLength);
-            gtin = markPrefixMoreData;
+            gtin = prefixGtin;
             return true;
         }
 
@@ -548,16 +548,16 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
 
             if (string.IsNullOrWhiteSpace(mark)) return false;
 
-            var hasGs = mark.Where((markChar, i) => i != 0 && markChar == '\x1D').Any();
-            var hasPrefix = mark[0] == '\x1D';
+            var hasGs = mark.Where((markChar, i) => i != 0 && markChar == BarcodeConsts.SeparatorMark).Any();
+            var hasPrefix = mark[0] == BarcodeConsts.SeparatorMark;
 
             //В доке нет гарантии, что будет разделитель, поэтому расчитываем на то, что максимальных или минимальный сценарй
-            if (mark.Length == 33 && hasGs && hasPrefix //штрихкод с разделителями, возможные данные
+            if (mark.Length == BarcodeConsts.BeerMarkLength && hasGs && hasPrefix //штрихкод с разделителями, возможные данные
                 || mark.Length == 32 && (hasGs ^ hasPrefix) //отсутствует что-то, возможные данные
                 || mark.Length == 31 && !hasGs && !hasPrefix)//штрихкод без разделителей
             {
-                string markPrefixMoreData;
-                if (!CheckMarkPrefix(mark, out markPrefixMoreData, out shortMark))
+                string prefixGtin;
+                if (!CheckMarkPrefix(mark, out prefixGtin, out shortMark))
                 {
                     return false;
                 }
@@ -567,13 +567,13 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
                 if (hasPrefix)
                     ++offset;
 
-                var realSerial = mark.Substring(offset, 7);
-                offset += 7;
+                var realSerial = mark.Substring(offset, BarcodeConsts.LengthOfSerialBeer);
+                offset += BarcodeConsts.LengthOfSerialBeer;
 
 
                 if (hasGs)
                 {
-                    if (mark[offset] != '\x1D')
+                    if (mark[offset] != BarcodeConsts.SeparatorMark)
                     {
                         return false;
                     }
@@ -591,7 +591,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
                     return false;
                 }
 
-                gtin = markPrefixMoreData;
+                gtin = prefixGtin;
                 serial = realSerial;
                 return true;
             }
@@ -617,23 +617,23 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
 
             // Separators after index 0 are subtracted, so the length checks hold however many GS
             // characters are present.
-            var hasGsCount = mark.Skip(1).Count((c) => c == '\x1D');
+            var gsCount = mark.Skip(1).Count((c) => c == BarcodeConsts.SeparatorMark);
 
-            var hasGsFirst = mark[0] == '\x1D';
+            var hasGsFirst = mark[0] == BarcodeConsts.SeparatorMark;
 
             //В доке нет гарантии, что будет разделитель, поэтому расчитываем на то, что максимальных или минимальный сценарй
-            bool isCodeMarking = (mark.Length - hasGsCount == 76 && !hasGsFirst)//штрихкод кодом маркировки
-                               || (mark.Length - hasGsCount == 77 && hasGsFirst);//штрихкод кодом маркировки c префиксом
+            bool isCodeMarking = (mark.Length - gsCount == BarcodeConsts.CaviarLongMarkLength && !hasGsFirst)//штрихкод кодом маркировки
+                               || (mark.Length - gsCount == 77 && hasGsFirst);//штрихкод кодом маркировки c префиксом
 
-            bool isOffline = (mark.Length - hasGsCount == 30 && !hasGsFirst)
-                             || (mark.Length - hasGsCount == 31 && hasGsFirst);
+            bool isOffline = (mark.Length - gsCount == BarcodeConsts.CaviarShortMarkLength && !hasGsFirst)
+                             || (mark.Length - gsCount == 31 && hasGsFirst);
 
             if (!isOffline && !isCodeMarking) return false;
 
 
-            string markPrefixMoreData;
+            string prefixGtin;
 
-            if (CheckMarkPrefix(mark, out markPrefixMoreData, out shortMark))
+            if (CheckMarkPrefix(mark, out prefixGtin, out shortMark))
             {
                 var offset = 18;//с учетом FNC1
 
@@ -641,17 +641,17 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
                     ++offset;//префикс
 
                 // The AI 21 field is one country-code character followed by a 5-character serial.
-                var code = mark.Substring(offset, 1);
+                var code = mark.Substring(offset, BarcodeConsts.LengthOfCountryCodeCaviar);
 
                 offset++;
-                var realSerial = mark.Substring(offset, 5);
+                var realSerial = mark.Substring(offset, BarcodeConsts.LengthOfSerialCaviar);
 
-                offset += 5;
+                offset += BarcodeConsts.LengthOfSerialCaviar;
 
                 // If any GS follows index 0, one is required at every separator position.
-                if (hasGsCount > 0)
+                if (gsCount > 0)
                 {
-                    if (mark[offset] != '\x1D')
+                    if (mark[offset] != BarcodeConsts.SeparatorMark)
                     {
                         return false;
                     }
@@ -677,9 +677,9 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
                     //Пропускаем c 40 no 43  для  серии + количество
                     offset = offset + 4;
 
-                    if (hasGsCount > 0)
+                    if (gsCount > 0)
                     {
-                        if (mark[offset] != '\x1D')
+                        if (mark[offset] != BarcodeConsts.SeparatorMark)
                         {
                             return false;
                         }
@@ -698,7 +698,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
                     }
 
                 }
-                gtin = markPrefixMoreData;
+                gtin = prefixGtin;
                 countryCode = code;
                 serial = realSerial;
                 return true;
