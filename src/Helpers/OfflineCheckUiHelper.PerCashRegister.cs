@@ -452,16 +452,16 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
             string statusStr;
             switch (result.Status)
             {
-                case "not_configured":
+                case OfflineCheckStatusConsts.SystemStatus.NotConfigured:
                     statusStr = UiResources.OfflineCheckStatus_SystemStatus_NotConfigured;
                     break;
-                case "initialization":
+                case OfflineCheckStatusConsts.SystemStatus.Initialization:
                     statusStr = UiResources.OfflineCheckStatus_SystemStatus_Initialization;
                     break;
-                case "sync_error":
+                case OfflineCheckStatusConsts.SystemStatus.SyncError:
                     statusStr = UiResources.OfflineCheckStatus_SystemStatus_SyncError;
                     break;
-                case "ready":
+                case OfflineCheckStatusConsts.SystemStatus.Ready:
                     statusStr = UiResources.OfflineCheckStatus_SystemStatus_Ready;
                     break;
                 default:
@@ -471,10 +471,10 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
             builder.AppendFormatLine(UiResources.OfflineCheckStatus_SystemStatus_Format, statusStr);
             switch (result.OperationMode)
             {
-                case "active":
+                case OfflineCheckStatusConsts.OperationMode.ActiveMode:
                     statusStr = UiResources.OfflineCheckStatus_OperationMode_Active;
                     break;
-                case "service":
+                case OfflineCheckStatusConsts.OperationMode.ServiceMode:
                     statusStr = UiResources.OfflineCheckStatus_OperationMode_Service;
                     break;
                 default:

@@ -16,7 +16,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Http
             Headers = new Dictionary<string, string>();
             Params = new Dictionary<string, string>();
 
-            ContentType = contentType ?? "application/json";
+            ContentType = contentType ?? HttpConsts.JsonContentTypeHeaderValue;
         }
 
         /// <summary>

@@ -13,7 +13,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OnlineCheck
         public static bool IsServiceUnavailable(this HttpStatusCode httpCode)
         {
             // && binds tighter than ||, so this means 500–599, or 429.
-            return (int) httpCode >= 500 && (int) httpCode <= 599 || (int) httpCode == 429;
+            return (int) httpCode >= 500 && (int) httpCode <= 599 || (int) httpCode == (int) OnlineCheckHttpStatusCode.ServiceUnavailable;
         }
 
         /// <summary>

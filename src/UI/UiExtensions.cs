@@ -37,7 +37,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.UI
                 case Ogv.RZN:
                     return OnlineCheckResources.Ogv_Rzn;
                 default:
-                    throw new System.ArgumentOutOfRangeException("ogv", ogv, null);
+                    throw new System.ArgumentOutOfRangeException(nameof(ogv), ogv, null);
             }
         }
 

@@ -27,7 +27,7 @@ namespace OnlineMarkingVerificationPlugin.Tests
             var saved = JObject.Parse(File.ReadAllText(ConfigJsonPath));
             Assert.Equal(6, (int)saved["Version"]);
             var registerId = TestHost.DefaultRegister.Id;
-            Assert.Equal("demo-token", config.GisMtTokens[registerId]);
+            Assert.Equal(TestHost.Token, config.GisMtTokens[registerId]);
             Assert.Single(config.GisMtTokens);
             var connection = config.OfflineCheckServiceConfig.ConnectionSettings[registerId];
             Assert.Equal("127.0.0.1", connection.Host);
@@ -36,7 +36,7 @@ namespace OnlineMarkingVerificationPlugin.Tests
             Assert.Equal(18081, config.CdnServiceConfig.Port);
             Assert.Equal(30, config.PluginSettingsConfig.ExpiredDaysLimit);
             Assert.False(config.PluginSettingsConfig.EnabledPluginForDeliveryOrders);
-            Assert.Equal("demo-token", (string)saved["GisMtTokens"][registerId.ToString()]);
+            Assert.Equal(TestHost.Token, (string)saved["GisMtTokens"][registerId.ToString()]);
         }
 
         [Fact]

@@ -48,7 +48,7 @@ namespace OnlineMarkingVerificationPlugin.Tests
                 CheckDateTime = DateTime.Now.AddDays(-40),
                 ReqId = "req-1",
                 ReqTimestamp = 1700000000000,
-                GisMtRequestToken = "demo-token",
+                GisMtRequestToken = TestHost.Token,
                 Codes = new List<OnlineCodeCheckResultModel>(),
             };
             var checkId = storage.Insert(check);

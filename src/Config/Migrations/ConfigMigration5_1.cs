@@ -85,7 +85,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Config.Migrations
                     out login,
                     out password))
             {
-                Log.Info("Config migration. Credentials for account name is not found. AccountName: OnlineMarkingVerificationPlugin");
+                Log.Info($"Config migration. Credentials for account name is not found. AccountName: {OldAccountName}");
                 return oldConfig;
             }
             // The entry under OldAccountName is left in the store.

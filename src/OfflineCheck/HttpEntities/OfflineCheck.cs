@@ -28,7 +28,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OfflineCheck.HttpEnt
             var authStr = Base64Helper.Base64Encode(str);
             var basicAuthVal = string.Format(BasicStringFormat, authStr);
 
-            Headers.Add("Authorization", basicAuthVal);
+            Headers.Add(HttpConsts.AuthorizationHeaderKey, basicAuthVal);
         }
     }
 
