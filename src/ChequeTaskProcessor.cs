@@ -204,8 +204,8 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin
                 var productName = innerOperationService.GetProductById(checkItem.ProductId).Name;
 
                 OfflineCheckResultBaseModel offlineCheckResult = null;
-                if (!GisMtDataHelper.TryGetGisMtDataForProduct(checkItem.ProductId, out var apiPath,
-                    out var gisMtToken, out var organizationId))
+                if (!GisMtDataHelper.TryGetGisMtDataForProduct(checkItem.ProductId, out var gisMtToken,
+                    out var cashRegisterNumber, out var cashRegisterId))
                 {
                     Log.Error($"Get data for product was failed. ProductId: {checkItem.ProductId}");
                 }
@@ -213,12 +213,12 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin
                 if (isRefund)
                 {
                     offlineCheckResult = await offlineCheckService.ReturnAsync(checkItem.CommodityMark,
-                        apiPath, gisMtToken, organizationId);
+                        gisMtToken, cashRegisterNumber, cashRegisterId);
                 }
                 else
                 {
                     offlineCheckResult = await offlineCheckService.SellAsync(checkItem.CommodityMark,
-                        apiPath, gisMtToken, organizationId);
+                        gisMtToken, cashRegisterNumber, cashRegisterId);
                 }
 
                 // Only failed statuses reach the cashier; successes are silent.

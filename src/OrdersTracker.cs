@@ -65,13 +65,12 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin
             configService = ServiceProvider.GetService<IConfigService>();
 
             // Kept so that Dispose ends all three subscriptions together.
-            var sub = new CompositeDisposable
+            subscriptions = new CompositeDisposable
             {
                 PluginContext.Notifications.OrderChanged.Subscribe(OrderChanged),
                 PluginContext.Notifications.ScreenChanged.Subscribe(ScreenChanged),
                 PluginContext.Notifications.NavigatingToPaymentScreen.Subscribe(NavigatingToPaymentScreen)
             };
-            subscriptions = sub;
         }
 
         #endregion ctors
@@ -418,7 +417,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin
                 context.OperationService.TryGetOrderExternalDataByKey(context.Order, "OnlineMarkingVerificationPlugin");
 
             // A missing or blank value is treated as no stored records.
-            var dict = string.IsNullOrWhiteSpace(externalData)
+            var orderData = string.IsNullOrWhiteSpace(externalData)
                 ? new OnlineCheckInfoJson()
                 : JsonConvert.DeserializeObject<OnlineCheckInfoJson>(externalData);
 
@@ -426,7 +425,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin
                 .Select(product => new ProductCheckInfo(context, product))
                 .ToList<ICheckInfo>();
 
-            return CleanupExternalData(context, dict, orderItemsList);
+            return CleanupExternalData(context, orderData, orderItemsList);
         }
 
         private static void CheckOrderDuplicates(OrderEditContext context)
@@ -474,7 +473,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin
         private static void CheckAllOrderDuplicates(OrderEditContext context)
         {
             var orders = context.OperationService.GetOrders(false, true);
-            var checkedItems =
+            var itemsByMark =
                 new Dictionary<string, List<(IOrder Order, IOrderProductItem Item)>>();
 
             foreach (var order in orders)
@@ -485,13 +484,13 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin
 
                 foreach (var productItem in productItems)
                 {
-                    if (!checkedItems.ContainsKey(productItem.CommodityMark))
+                    if (!itemsByMark.ContainsKey(productItem.CommodityMark))
                     {
-                        checkedItems[productItem.CommodityMark] =
+                        itemsByMark[productItem.CommodityMark] =
                             new List<(IOrder Order, IOrderProductItem Item)>();
                     }
 
-                    checkedItems[productItem.CommodityMark].Add((order, productItem));
+                    itemsByMark[productItem.CommodityMark].Add((order, productItem));
                 }
             }
 
@@ -510,23 +509,23 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin
 
             foreach (var checkProduct in productItemsThatCheck)
             {
-                if (checkedItems.TryGetValue(checkProduct.CommodityMark, out var list))
+                if (itemsByMark.TryGetValue(checkProduct.CommodityMark, out var list))
                 {
                     // Entries from this order are skipped so an item never matches itself. Repeats
                     // inside the order are handled by CheckOrderDuplicates.
-                    foreach (var (currentOrder, currentProduct) in list.Where(x => x.Order.Id != context.Order.Id))
+                    foreach (var (duplicateOrder, duplicateItem) in list.Where(x => x.Order.Id != context.Order.Id))
                     {
                         logDuplicatesList
                             .AppendLine($"CurrentOrderItemId: {checkProduct.Id}, " +
                                         $"CurrentOrderItemName: {checkProduct.Product.Name}, " +
                                         $"CommodityMark: {checkProduct.CommodityMark}, " +
-                                        $"DuplicateOrderNumber: {currentOrder.Number}, " +
-                                        $"DuplicateOrderStatus: {currentOrder.Status}, " +
-                                        $"DuplicateItem: {currentProduct.Product.Name}");
+                                        $"DuplicateOrderNumber: {duplicateOrder.Number}, " +
+                                        $"DuplicateOrderStatus: {duplicateOrder.Status}, " +
+                                        $"DuplicateItem: {duplicateItem.Product.Name}");
 
                         // Any status other than these four throws. Inside CheckOrder that ends in
                         // the generic error message.
-                        var status = currentOrder.Status switch
+                        var status = duplicateOrder.Status switch
                         {
                             OrderStatus.New => UiResources.OrderStatus_New,
                             OrderStatus.Bill => UiResources.OrderStatus_Bill,
@@ -538,10 +537,10 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin
                         dialogDuplicatesList.AppendFormatLine(
                             UiResources.DuplicatesCheck_OpenOrders_Item,
                             checkProduct.Product.Name,
-                            currentOrder.Number,
+                            duplicateOrder.Number,
                             status,
-                            string.Join(", ", currentOrder.Tables.Select(t => t.Number)),
-                            currentProduct.Product.Name);
+                            string.Join(", ", duplicateOrder.Tables.Select(t => t.Number)),
+                            duplicateItem.Product.Name);
 
                         // An item is listed once even when its mark turns up in several other
                         // orders.

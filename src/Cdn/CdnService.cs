@@ -220,7 +220,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Cdn
                 // asked for.
                 if (!getCdnListTasks.TryGetValue(gisMtToken, out var getCdnListTask) || getCdnListTask.IsFaulted || getCdnListTask.IsCanceled || forceUpdate)
                 {
-                    getCdnListTasks.TryRemove(gisMtToken, out var task);
+                    getCdnListTasks.TryRemove(gisMtToken, out _);
                     getCdnListTask = GetCdnListAsync(gisMtToken, InnerTokenSource.Token);
                     getCdnListTasks.TryAdd(gisMtToken, getCdnListTask);
                 }
@@ -386,7 +386,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Cdn
         public Uri GetCurrentUri(CancellationToken externalCancellationToken = default)
         {
             // After Stop only the caller's token applies.
-            var cancellationToken = CancellationTokenSource.CreateLinkedTokenSource(InnerTokenSource?.Token ?? CancellationToken.None, externalCancellationToken);
+            var linkedTokenSource = CancellationTokenSource.CreateLinkedTokenSource(InnerTokenSource?.Token ?? CancellationToken.None, externalCancellationToken);
             
             // The wait holds the lock, so other callers and reload starts queue behind it.
             lock (InitializationTaskLock)
@@ -395,7 +395,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Cdn
                 {
                     try
                     {
-                        initializationTask.Wait(cancellationToken.Token);
+                        initializationTask.Wait(linkedTokenSource.Token);
                     }
                     catch (TaskCanceledException)
                     {
@@ -415,7 +415,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Cdn
                 }
             }
 
-            cancellationToken.Dispose();
+            linkedTokenSource.Dispose();
             lock (CdnListLock)
             {
                 return CdnList.FirstOrDefault(c => c.IsAvailable);

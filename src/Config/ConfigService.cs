@@ -27,12 +27,12 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Config
                 IConfig currentConfig = null;
                 // Tries the newest version first and stops at the first TryLoad that succeeds, so
                 // an older reader never replaces a newer file that loaded.
-                foreach (var figureConfig in ServiceProvider.GetServices<IConfig>().OrderByDescending(c => c.Version))
+                foreach (var versionConfig in ServiceProvider.GetServices<IConfig>().OrderByDescending(c => c.Version))
                 {
-                    if (figureConfig.TryLoad())
+                    if (versionConfig.TryLoad())
                     {
-                        Log.Info($"Configuration loaded. Version: {figureConfig.Version}");
-                        currentConfig = figureConfig;
+                        Log.Info($"Configuration loaded. Version: {versionConfig.Version}");
+                        currentConfig = versionConfig;
                         break;
                     }
                 }

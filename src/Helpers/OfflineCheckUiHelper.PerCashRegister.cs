@@ -238,14 +238,14 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
             var logger = ServiceProvider.GetService<ILog>();
 
             GisMtDataHelper.TryGetGisMtData(cashRegister,
-                out var url,
-                out var inn,
+                out var gisMtToken,
+                out var cashRegisterNumber,
                 out var cashRegisterId);
 
             // The async call is blocked on synchronously so the popup shows the final outcome.
             OfflineCheckInitResultModel statusResult = service.InitAsync(
-                url,
-                inn,
+                gisMtToken,
+                cashRegisterNumber,
                 cashRegisterId
                 ).GetAwaiter().GetResult();
 
@@ -281,8 +281,8 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
 
             GisMtDataHelper.TryGetGisMtData(
                 cashRegister,
-                out var gisMtApiUrl,
-                out var inn,
+                out var gisMtToken,
+                out var cashRegisterNumber,
                 out var cashRegisterId);
 
             // Login and password must both already exist locally; otherwise the user is pointed to
@@ -369,8 +369,8 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
 
             OfflineCheckChangePasswordResultModel statusResult = service.ChangePasswordAsync(
                 newPassword,
-                gisMtApiUrl,
-                inn,
+                gisMtToken,
+                cashRegisterNumber,
                 cashRegisterId
                 ).GetAwaiter().GetResult();
 
@@ -422,13 +422,13 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
 
             GisMtDataHelper.TryGetGisMtData(
                     cashRegister,
-                    out var gisMtApiUrl,
-                    out var inn,
+                    out var gisMtToken,
+                    out var cashRegisterNumber,
                     out var cashRegisterId);
 
             OfflineCheckStatusResultModel result = service.StatusAsync(
-                gisMtApiUrl,
-                inn,
+                gisMtToken,
+                cashRegisterNumber,
                 cashRegisterId
                 ).GetAwaiter().GetResult();
 
@@ -520,14 +520,14 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
             var operations = ServiceProvider.GetService<IOperationService>();
             var service = ServiceProvider.GetService<IOfflineCheckService>();
 
-            foreach (var i in config.OfflineCheckServiceConfig.ConnectionSettings)
+            foreach (var connectionSetting in config.OfflineCheckServiceConfig.ConnectionSettings)
             {
                 // A fresh builder per till keeps each notice to the common heading plus that
                 // till's own reason.
                 var builder = new StringBuilder();
                 builder.AppendLine(UiResources.OfflineCheckValidation_NotWorking);
 
-                ICashRegisterInfo cashRegister = operations.TryGetCashRegisterInfoById(i.Key);
+                ICashRegisterInfo cashRegister = operations.TryGetCashRegisterInfoById(connectionSetting.Key);
                 if (cashRegister == null)
                 {
                     builder.Append(UiResources.TokenValidation_CashRegisterNotFound);
@@ -537,7 +537,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
 
                 // Unlike the menu actions, this path skips the status call when the till's
                 // settings cannot be read.
-                if (!GisMtDataHelper.TryGetGisMtData(cashRegister, out var gisMtApiUrl, out var inn, out var cashRegisterId))
+                if (!GisMtDataHelper.TryGetGisMtData(cashRegister, out var gisMtToken, out var cashRegisterNumber, out var cashRegisterId))
                 {
                     builder.Append(UiResources.TokenValidation_InvalidSettings);
                     operations.AddErrorMessage(builder.ToString(), UiResources.NotificationPluginName);
@@ -545,8 +545,8 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
                 }
 
                 OfflineCheckStatusResultModel statusResult = service.StatusAsync(
-                    gisMtApiUrl,
-                    inn,
+                    gisMtToken,
+                    cashRegisterNumber,
                     cashRegisterId
                     ).GetAwaiter().GetResult();
 

@@ -58,17 +58,17 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
             var cdnService = ServiceProvider.GetService<ICdnService>();
             var log = ServiceProvider.GetService<ILog>();
 
-            foreach (var gisMtToken in config.GisMtTokens)
+            foreach (var cashRegisterToken in config.GisMtTokens)
             {
-                var cashRegister = operations.TryGetCashRegisterInfoById(gisMtToken.Key);
+                var cashRegister = operations.TryGetCashRegisterInfoById(cashRegisterToken.Key);
                 if (cashRegister == null)
                 {
-                    log.Error($"GIS MT token validation. Cash register is not found. CashRegisterId: {gisMtToken.Key}");
+                    log.Error($"GIS MT token validation. Cash register is not found. CashRegisterId: {cashRegisterToken.Key}");
                     operations.AddErrorMessage(UiResources.TokenValidation_CashRegisterNotFound, UiResources.NotificationPluginName);
                     continue;
                 }
 
-                var status = cdnService.ValidateToken(gisMtToken.Value).GetAwaiter().GetResult().Status;
+                var status = cdnService.ValidateToken(cashRegisterToken.Value).GetAwaiter().GetResult().Status;
                 log.Info($"GIS MT token validation. CashRegisterId: {cashRegister.Id}, CashRegisterName: {cashRegister.Name}, Status: {status}");
 
                 if (status == TokenValidationStatus.Success)

@@ -174,10 +174,10 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OfflineCheck
                      $"CommodityMark: {commodityMark}, ShortCommodityMark: {shortCommodityMark}, " +
                      $"IsCodeSplitSuccess: {isCodeSplitSuccess}, " +
                      $"Login: {login}, PasswordIsEmpty: {string.IsNullOrWhiteSpace(password)}");
-            var settings = GetOfflineCheckUri(cashRegisterId);
+            var offlineCheckUri = GetOfflineCheckUri(cashRegisterId);
             // The module takes an array of codes, but this method always sends exactly one.
             var request = new OfflineCheckRequest(login, password, new[] { shortCommodityMark });
-            var response = await httpClientService.PostWithResultAsync<OfflineCheckResponse>(settings, request).ConfigureAwait(false);
+            var response = await httpClientService.PostWithResultAsync<OfflineCheckResponse>(offlineCheckUri, request).ConfigureAwait(false);
             // The model is filled from the raw response first, and its status is set afterwards
             // from the mapper, so the mapper's value replaces anything CreateModel put there.
             var result = Converters.CreateModel(response, DateTime.UtcNow, gisMtToken);

@@ -52,9 +52,9 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OfflineCheck
         {
             // A non-success base status returns at once, so HttpCode and BodyCode are never read
             // when the request itself failed.
-            var offlineCodeCheckStatus = GetOfflineStatusBase(response);
-            if (!offlineCodeCheckStatus.IsSuccess())
-                return offlineCodeCheckStatus;
+            var statusBase = GetOfflineStatusBase(response);
+            if (!statusBase.IsSuccess())
+                return statusBase;
 
             var httpCode = response.HttpCode;
             var code = (int)httpCode;

@@ -39,8 +39,8 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Config.Migrations
 
             // Missing old credentials are not an error: the migrated config is returned anyway,
             // with only a log entry.
-            var isCreditedFound = this.passwordStore.TryGetCredentials(OldAccountName, out var oldLogin, out var oldPassword);
-            if (!isCreditedFound)
+            var isCredentialsFound = this.passwordStore.TryGetCredentials(OldAccountName, out var oldLogin, out var oldPassword);
+            if (!isCredentialsFound)
             {
                 var message = $"Config migration. Credentials for account name is not found. AccountName: {OldAccountName}";
                 Log.Info(message);

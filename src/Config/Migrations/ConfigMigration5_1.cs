@@ -50,17 +50,15 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Config.Migrations
                 return false;
             }
 
-            var anyOfflineCheckStorageConfig =
+            var anyCredentialsStored =
                 configV5.OfflineCheckServiceConfig.ConnectionSettings.Any(
                     connection =>
                         {
-                            string username;
-                            string password;
                             // The key is the Guid's string form, the same key that SaveCredentials
                             // uses in Migrate.
-                            return this.passwordStore.TryGetCredentials(connection.Key.ToString(), out username, out password);
+                            return this.passwordStore.TryGetCredentials(connection.Key.ToString(), out _, out _);
                         });
-            if (anyOfflineCheckStorageConfig) return false;
+            if (anyCredentialsStored) return false;
 
             return true;
         }
@@ -75,15 +73,13 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Config.Migrations
             }
             var cashRegisterId = CashRegisterHelper.GetDefaultCashRegister().Id;
 
-            var login = "";
-            var password = "";
             // If the old account has nothing stored, the config passes through untouched. This
             // check will then keep returning true on later runs.
             if (
                 !passwordStore.TryGetCredentials(
                     OldAccountName,
-                    out login,
-                    out password))
+                    out var login,
+                    out var password))
             {
                 Log.Info($"Config migration. Credentials for account name is not found. AccountName: {OldAccountName}");
                 return oldConfig;

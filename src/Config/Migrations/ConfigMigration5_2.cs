@@ -66,7 +66,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Config.Migrations
         public IConfig Migrate(IConfig config)
         {
             var oldConfig = config as ConfigVersion5;
-            if (!(config is ConfigVersion5))
+            if (oldConfig == null)
             {
                 throw new ArgumentException(
                     $"Can't apply config migration. Migration: {typeof(ConfigMigration5_2)}, Config: {config.GetType()}");

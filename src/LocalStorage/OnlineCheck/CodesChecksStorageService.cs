@@ -226,8 +226,8 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage.OnlineC
         {
             using (var context = GetDataContext())
             {
-                var groupIdEntity = CheckEntitiesConverters.ToEntity(variableExpiration, onlineCodeCheckId);
-                context.Insert(groupIdEntity);
+                var variableExpirationEntity = CheckEntitiesConverters.ToEntity(variableExpiration, onlineCodeCheckId);
+                context.Insert(variableExpirationEntity);
             }
         }
 
@@ -294,16 +294,16 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage.OnlineC
             using (var context = GetDataContext())
             {
                 List<OnlineCodeCheckEntity> onlineCodeCheckEntities = context.GetOnlineCheckCodeItems(onlineCheckId);
-                var onlineCodeCheckEntitiesModel = new List<OnlineCodeCheckResultModel>();
+                var onlineCodeCheckModels = new List<OnlineCodeCheckResultModel>();
 
                 foreach (var onlineCodeCheckEntity in onlineCodeCheckEntities)
                 {
                     var onlineCodeCheckModel = CheckEntitiesConverters.CreateModel(onlineCodeCheckEntity);
                     ReadCodeAdditionalInfo(context, onlineCodeCheckModel, onlineCodeCheckEntity.CodeCheckId);
-                    onlineCodeCheckEntitiesModel.Add(onlineCodeCheckModel);
+                    onlineCodeCheckModels.Add(onlineCodeCheckModel);
                 }
 
-                return onlineCodeCheckEntitiesModel;
+                return onlineCodeCheckModels;
             }
         }
 
@@ -316,16 +316,16 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage.OnlineC
             using (var context = GetDataContext())
             {
                 List<OnlineCodeCheckEntity> onlineCodeCheckEntities = context.GetOnlineCheckCodeItems(code);
-                var onlineCodeCheckEntitiesModel = new List<OnlineCodeCheckResultModel>();
+                var onlineCodeCheckModels = new List<OnlineCodeCheckResultModel>();
 
                 foreach (var onlineCodeCheckEntity in onlineCodeCheckEntities)
                 {
                     var onlineCodeCheckModel = CheckEntitiesConverters.CreateModel(onlineCodeCheckEntity);
                     ReadCodeAdditionalInfo(context, onlineCodeCheckModel, onlineCodeCheckEntity.CodeCheckId);
-                    onlineCodeCheckEntitiesModel.Add(onlineCodeCheckModel);
+                    onlineCodeCheckModels.Add(onlineCodeCheckModel);
                 }
 
-                return onlineCodeCheckEntitiesModel;
+                return onlineCodeCheckModels;
             }
         }
 

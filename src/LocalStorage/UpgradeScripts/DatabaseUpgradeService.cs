@@ -137,12 +137,12 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage.Upgrade
                 dbScripts = upgradeScriptsDataContext.GetUpgradeScripts();
                 // Pending scripts are those whose ScriptName is not yet recorded, run in ascending
                 // Number order; the name, not the number, decides whether a script was applied.
-                var appliedScripts = ServiceProvider.GetServices<IUpgradeScript>()
+                var pendingScripts = ServiceProvider.GetServices<IUpgradeScript>()
                                                     .Where(script => dbScripts.All(dbScript => dbScript.ScriptName != script.ScriptName))
                                                     .OrderBy(c => c.Number)
                                                     .ToArray();
 
-                if (!appliedScripts.Any())
+                if (!pendingScripts.Any())
                 {
                     // Returning here skips opening the CodeChecks connection when nothing is
                     // pending.
@@ -154,7 +154,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage.Upgrade
 
                 try
                 {
-                    foreach (var script in appliedScripts)
+                    foreach (var script in pendingScripts)
                     {
                         // A script that is not needed is not recorded, so its check runs again on
                         // the next upgrade.

@@ -24,9 +24,9 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OfflineCheck.HttpEnt
             // Login and password are joined with a colon before encoding, e.g. "user1:secret12"
             // becomes "Basic dXNlcjE6c2VjcmV0MTI=". A login containing a colon would split at the
             // wrong place on the service side.
-            var str = $"{offlineCheckLogin}:{offlineCheckPassword}";
-            var authStr = Base64Helper.Base64Encode(str);
-            var basicAuthVal = string.Format(BasicStringFormat, authStr);
+            var loginPassword = $"{offlineCheckLogin}:{offlineCheckPassword}";
+            var encodedLoginPassword = Base64Helper.Base64Encode(loginPassword);
+            var basicAuthVal = string.Format(BasicStringFormat, encodedLoginPassword);
 
             Headers.Add(HttpConsts.AuthorizationHeaderKey, basicAuthVal);
         }
@@ -79,13 +79,12 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OfflineCheck.HttpEnt
         public OfflineCheckInitRequest(string offlineCheckLogin, string offlineCheckPassword, string token) : base(offlineCheckLogin, offlineCheckPassword)
         {
             RequestPath = LocalPath;
-            // The property is named GitMtToken, but it serializes as "token" and holds the
-            // marking-system token.
-            GitMtToken = token;
+            // Serialized as "token"; holds the marking-system token.
+            GisMtToken = token;
         }
         
         [JsonProperty("token")]
-        public string GitMtToken { get; set; }
+        public string GisMtToken { get; set; }
     }
 
     [Serializable]
@@ -101,11 +100,11 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OfflineCheck.HttpEnt
         public OfflineCheckLoadRequest(string offlineCheckLogin, string offlineCheckPassword, string token) : base(offlineCheckLogin, offlineCheckPassword)
         {
             RequestPath = LocalPath;
-            GitMtToken = token;
+            GisMtToken = token;
         }
         
         [JsonProperty("token")]
-        public string GitMtToken { get; set; }
+        public string GisMtToken { get; set; }
     }
     
     public class OfflineCheckLoadResponse : OfflineCheckBaseResponse

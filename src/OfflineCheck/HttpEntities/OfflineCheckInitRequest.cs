@@ -8,17 +8,17 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OfflineCheck.HttpEnt
         protected const string LocalPath = "/init";
 
         /// <summary>
-        /// GitMtToken is serialized as "token". LocalPath is protected here, unlike in the other
+        /// GisMtToken is serialized as "token". LocalPath is protected here, unlike in the other
         /// requests.
         /// </summary>
         public OfflineCheckInitRequest(string offlineCheckLogin, string offlineCheckPassword, string token)
             : base(offlineCheckLogin, offlineCheckPassword)
         {
             RequestPath = LocalPath;
-            GitMtToken = token;
+            GisMtToken = token;
         }
 
         [JsonProperty("token")]
-        public string GitMtToken { get; set; }
+        public string GisMtToken { get; set; }
     }
 }

@@ -14,10 +14,10 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OfflineCheck.HttpEnt
             : base(offlineCheckLogin, offlineCheckPassword)
         {
             RequestPath = LocalPath;
-            GitMtToken = token;
+            GisMtToken = token;
         }
 
         [JsonProperty("token")]
-        public string GitMtToken { get; set; }
+        public string GisMtToken { get; set; }
     }
 }
