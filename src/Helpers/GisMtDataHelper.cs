@@ -17,8 +17,8 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
         /// <returns></returns>
         public static bool TryGetDefaultGisMtData(out string gisMtToken, out string cashRegisterNumber)
         {
-            gisMtToken = default!;
-            cashRegisterNumber = default!;
+            gisMtToken = null;
+            cashRegisterNumber = null;
 
             var configService = ServiceProvider.GetService<IConfigService>();
             var operationService = ServiceProvider.GetService<IOperationService>();
@@ -64,8 +64,8 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Helpers
         /// <returns></returns>
         public static bool TryGetGisMtDataForProduct(Guid productId, out string gisMtToken, out string cashRegisterNumber)
         {
-            gisMtToken = default!;
-            cashRegisterNumber = default!;
+            gisMtToken = null;
+            cashRegisterNumber = null;
 
             var configService = ServiceProvider.GetService<IConfigService>();
             var operationService = ServiceProvider.GetService<IOperationService>();

@@ -44,8 +44,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Http
         /// </summary>
         public HttpRequestMessage CreateRequest(HttpMethod httpMethod, Uri uri, BaseRequest request)
         {
-            UriBuilder uriBuilder;
-            uriBuilder = new UriBuilder(uri);
+            var uriBuilder = new UriBuilder(uri);
             if (!string.IsNullOrEmpty(request.RequestPath))
             {
                 // Ensures a single leading '/', so "check" and "/check" append the same way. This
@@ -128,11 +127,10 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.Http
 
                 // Any other failure becomes a TResponse with Exception set and HttpCode left at
                 // its default, so callers check Exception before HttpCode.
-                var error = new TResponse
+                return new TResponse
                 {
                     Exception = exception
                 };
-                return error;
             }
         }
 

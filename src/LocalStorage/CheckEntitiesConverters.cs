@@ -67,7 +67,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage
             // ErrorCode and EliminationState are stored as numbers and cast back without range
             // checks. A stored number with no matching member comes back as an unnamed enum value.
             // Renumbering these enums changes the meaning of rows already saved.
-            var model = new OnlineCodeCheckResultModel
+            return new OnlineCodeCheckResultModel
             {
                 Cis = entity.Cis,
                 Found = entity.Found,
@@ -98,8 +98,6 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage
                 ProducerInn = entity.ProducerInn,
                 IsSoldLocalInfo = entity.IsSoldLocalInfo
             };
-
-            return model;
         }
 
         /// <summary>
@@ -111,7 +109,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage
             // The three statuses are cast straight from stored numbers. An unknown number yields
             // an unnamed enum value rather than an exception, and renumbering the enums changes
             // the meaning of saved rows.
-            var model = new LocalCodeCheckResultModel(entity.Code)
+            return new LocalCodeCheckResultModel(entity.Code)
             {
                 DatabaseStatus = (LocalDatabaseCheckStatus)entity.DatabaseStatus,
                 DatabaseCodeCheckStatus = (LocalDatabaseCodeCheckStatus)entity.DatabaseCodeCheckStatus,
@@ -119,8 +117,6 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage
                 ActualPrice = entity.ActualPrice,
                 DecodedPrice = entity.DecodedPrice
             };
-
-            return model;
         }
 
         /// <summary>
@@ -135,7 +131,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage
             // HttpCode is stored as its numeric status, e.g. HttpStatusCode.OK as 200. BodyCode
             // keeps null as null and otherwise stores the enum's number. Codes are not written
             // here. Each code has its own ToEntity taking the parent check id.
-            var entity = new OnlineCheckEntity
+            return new OnlineCheckEntity
             {
                 HttpCode = (int)model.HttpCode,
                 BodyCode = model.BodyCode != null ? (int?)model.BodyCode.Value : null,
@@ -145,8 +141,6 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage
                 ReqTimestamp = model.ReqTimestamp,
                 GisMtRequestToken = model.GisMtRequestToken
             };
-
-            return entity;
         }
 
         /// <summary>
@@ -161,26 +155,22 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage
         {
             // Links one group id to a code check row through CodeCheckId. Nothing here checks that
             // the row exists.
-            var entity = new GroupIdEntity
+            return new GroupIdEntity
             {
                 CodeCheckId = onlineCodeCheckId,
                 GroupId = groupId,
             };
-
-            return entity;
         }
 
         public static OgvEntity ToEntity(this Ogv ogv, Guid onlineCodeCheckId)
         {
             // Ogv is stored as its numeric enum value, so renumbering Ogv changes the meaning of
             // saved rows.
-            var entity = new OgvEntity
+            return new OgvEntity
             {
                 CodeCheckId = onlineCodeCheckId,
                 Ogv = (int)ogv,
             };
-
-            return entity;
         }
 
         /// <summary>
@@ -191,14 +181,12 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage
         {
             // The key becomes Number and the value ExpirationDate. One entity is built per
             // dictionary entry.
-            var entity = new VariableExpirationEntity
+            return new VariableExpirationEntity
             {
                 CodeCheckId = onlineCodeCheckId,
                 Number = variableExpiration.Key,
                 ExpirationDate = variableExpiration.Value
             };
-
-            return entity;
         }
 
         /// <summary>
@@ -210,7 +198,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage
         {
             // IsSellAllowed is derived: true only when CodeCheckStatus is IsAllowed, false for
             // every other status. The status itself is not stored in this entity.
-            var entity = new OnlineCodeCheckEntity
+            return new OnlineCodeCheckEntity
             {
                 OnlineCheckId = onlineCheckId,
                 Cis = model.Cis,
@@ -242,8 +230,6 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage
                 ProducerInn = model.ProducerInn,
                 IsSellAllowed = model.CodeCheckStatus == OnlineCodeCheckStatus.IsAllowed,
             };
-
-            return entity;
         }
 
         /// <summary>
@@ -254,7 +240,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage
         {
             // Statuses are stored as their enum numbers. CreateModel for LocalCodeCheckEntity
             // casts them back, so both sides must keep the same numbering.
-            var entity = new LocalCodeCheckEntity
+            return new LocalCodeCheckEntity
             {
                 Code = model.Code,
                 DatabaseStatus = (int)model.DatabaseStatus,
@@ -263,8 +249,6 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.LocalStorage
                 ActualPrice = model.ActualPrice,
                 DecodedPrice = model.DecodedPrice
             };
-
-            return entity;
         }
     }
 }

@@ -46,15 +46,13 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OfflineCheck.Models
                 throw new ArgumentNullException(nameof(entity));
             }
             
-            var model = new OfflineCodeCheckResultModel
+            return new OfflineCodeCheckResultModel
             {
                 Cis = entity.Cis,
                 Gtin = entity.Gtin,
                 PrintView = entity.PrintView,
                 IsBlocked = entity.IsBlocked,
             };
-
-            return model;
         }
 
         //Актуальные методы
@@ -99,7 +97,7 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OfflineCheck.Models
                 throw new ArgumentNullException(nameof(entity));
             }
             
-            var model = new OfflineCodeCheckResultModel
+            return new OfflineCodeCheckResultModel
             {
                 Cis = entity.Cis,
                 Gtin = entity.Gtin,
@@ -108,8 +106,6 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OfflineCheck.Models
                 Sold = entity.Sold,
                 IsGreyGtin = entity.IsGreyGtin
             };
-
-            return model;
         }
 
         public static OfflineCheckStatusResultModel CreateModel(this OfflineCheckStatusResponse entity, DateTime dateTime, string gisMtToken)

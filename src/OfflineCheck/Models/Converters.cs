@@ -40,15 +40,13 @@ namespace Brarovo.Front.Api.OnlineMarkingVerificationPlugin.OfflineCheck.Models
             if (entity == null)
                 throw new ArgumentNullException(nameof(entity));
 
-            var model = new OfflineCodeCheckResultModel
+            return new OfflineCodeCheckResultModel
             {
                 Cis = entity.Cis,
                 Gtin = entity.Gtin,
                 PrintView = entity.PrintView,
                 IsBlocked = entity.IsBlocked,
             };
-
-            return model;
         }
 
         public static OfflineCheckInitResultModel CreateModel(this OfflineCheckInitResponse entity, DateTime dateTime, string gisMtToken)
