@@ -157,7 +157,7 @@ namespace StandIn.Servers
                         return;
                     }
 
-                    var unused = Task.Run(() => Serve(port, context, handler));
+                    _ = Task.Run(() => Serve(port, context, handler));
                 }
             });
         }

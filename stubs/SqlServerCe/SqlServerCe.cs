@@ -219,7 +219,7 @@ namespace System.Data.SqlServerCe
         /// </summary>
         public override object ExecuteScalar()
         {
-            using (var reader = (SqlCeDataReader)ExecuteDbDataReader(CommandBehavior.Default))
+            using (var reader = ExecuteDbDataReader(CommandBehavior.Default))
             {
                 if (!reader.Read() || reader.FieldCount == 0) return null;
                 var value = reader.GetValue(0);
